@@ -58,10 +58,42 @@ namespace RemoteAssistant
 
         private void TbxColorTempValue_LostFocus(object sender, RoutedEventArgs e)
         {
+            double colorTemp;
+
+            // Text that does not parse keeps the slider's value; a parsed value is kept within the
+            // slider's 2500-10000, and the slider rounds it to 10 K.
+            if (double.TryParse(TbxColorTempValue.Text, out colorTemp))
+            {
+                if (colorTemp > 10000) colorTemp = 10000;
+                if (colorTemp < 2500) colorTemp = 2500;
+            }
+            else
+            {
+                colorTemp = ColorTempSlider.Value;
+            }
+
+            ColorTempSlider.Value = colorTemp;
         }
 
         private void TbxColorTempValue_KeyDown(object sender, KeyEventArgs e)
         {
+            if (e.Key == Key.Return)
+            {
+                // Only the Return key commits the text.
+                double colorTemp;
+
+                if (double.TryParse(TbxColorTempValue.Text, out colorTemp))
+                {
+                    if (colorTemp > 10000) colorTemp = 10000;
+                    if (colorTemp < 2500) colorTemp = 2500;
+                }
+                else
+                {
+                    colorTemp = ColorTempSlider.Value;
+                }
+
+                ColorTempSlider.Value = colorTemp;
+            }
         }
 
         private void ColorTempSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
