@@ -725,14 +725,11 @@ namespace RemoteAssistant.MtpDeviceUtility
             double fastest = maxDen == 0 || maxNum == 0 ? 0 : maxNum / (double)maxDen;
             _tvValues = new List<uint[]>(Array.FindAll(half ? TvHalf : TvThird, t => t[0] / (double)t[1] >= fastest * 0.99));
             _avValues = new List<uint>(Array.FindAll(half ? AvHalf : AvThird, a => a >= open));
-            // Sensitivity step 0 follows the exposure step, otherwise whole stops.
+            // AUTO, then ISO in steps of 1/3 EV (sensitivity step 0) or of 1 EV.
             _svValues = new List<uint> { 0 };
-            for (int i = 0; i < IsoThird.Length; i++)
+            for (int i = 0; i < IsoThird.Length; i += (svStep == 0) ? 1 : 3)
             {
-                if (svStep == 0 ? (!half || i % 3 == 0 || i % 3 == 2) : i % 3 == 0)
-                {
-                    _svValues.Add(half && svStep == 0 && i % 3 == 2 ? (uint)(IsoThird[i - 2] * 1.4) : IsoThird[i]);
-                }
+                _svValues.Add(IsoThird[i]);
             }
             _xvValues = new List<int>();
             for (int s = -XvRangeEv * _evSteps; s <= XvRangeEv * _evSteps; s++)
@@ -935,8 +932,9 @@ namespace RemoteAssistant.MtpDeviceUtility
         {
             get
             {
-                uint fl = (uint)Math.Round(Tenths(ConditionIndex.FOCAL_LENGTH_NUM, ConditionIndex.FOCAL_LENGTH_DEN) * 10.0);
-                return Nearest(_flValues, f => Math.Abs((double)f - fl));
+                uint den = C(ConditionIndex.FOCAL_LENGTH_DEN);
+                double fl = den == 0 ? 0 : C(ConditionIndex.FOCAL_LENGTH_NUM) * 100.0 / den;
+                return Nearest(_flValues, f => Math.Abs(f - fl));
             }
             set
             {
@@ -1458,6 +1456,7 @@ namespace RemoteAssistant.MtpDeviceUtility
                 if (IsWanted(obj.Filename) && saveFolder != null)
                 {
                     SaveFileName = obj.Filename;
+                    // The low byte of the captured image's information is its rotation (1-4).
                     PostViewRotate = (byte)(C(ConditionIndex.CAPTURE_IMG_INFO) & 0xFF);
                     NotifyPropertyChanged("TransferringFileNameNotified");
 
