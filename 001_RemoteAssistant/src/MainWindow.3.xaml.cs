@@ -9,6 +9,7 @@ using Microsoft.Win32;
 using PortableDeviceApiLib;
 using System.Collections.ObjectModel;
 using RemoteAssistant.Properties;
+using RemoteAssistant.MtpDeviceUtility;
 
 namespace RemoteAssistant
 {

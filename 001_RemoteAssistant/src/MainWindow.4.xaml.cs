@@ -11,6 +11,7 @@ using System.Windows.Resources;
 using System.Xml.Linq;
 
 using Forms = System.Windows.Forms;
+using RemoteAssistant.MtpDeviceUtility;
 
 namespace RemoteAssistant
 {
@@ -495,7 +496,7 @@ namespace RemoteAssistant
             }
             PostViewPanel.Visibility = System.Windows.Visibility.Visible;
 
-            if (_mtpDevice.Model.StartsWith("RALVIRIX G900SE")) {
+            if (_mtpDevice.Model.StartsWith(Defines.MODEL_G900SE)) {
                 LS_Setting.Visibility = System.Windows.Visibility.Visible;
                 LVSpecialFunctionTi.Visibility = System.Windows.Visibility.Visible;
                 LvSettingTi.Visibility = System.Windows.Visibility.Collapsed;
@@ -531,7 +532,7 @@ namespace RemoteAssistant
                 _lvSizeRatio = 1.0;
             }
 
-            if (_mtpDevice.Model.StartsWith("VELRAVO 645Z")) {
+            if (_mtpDevice.Model.StartsWith(Defines.MODEL_645Z)) {
                 // The offset is added after scaling, so it is in canvas units. This branch skips
                 // the composition-adjust setup.
                 afPoint.Offset(41, 1);
@@ -662,6 +663,8 @@ namespace RemoteAssistant
 
 
         // --- Notification for live view refresh ---
+        delegate void LiveViewFrameRefreshDelegate(object sender, System.ComponentModel.PropertyChangedEventArgs e);
+
         private void LiveViewFrameRefreshed(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // The notification is queued to the window's dispatcher so UI elements are only
@@ -721,6 +724,8 @@ namespace RemoteAssistant
 
 
         // --- Notification for new file was generated at the destination ---
+        delegate void TransferringFileNameNotifyDelegate(object sender, System.ComponentModel.PropertyChangedEventArgs e);
+
         private void TransferringFileNameNotified(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // The file name is shown on the dispatcher thread, for the same reason as the live
@@ -747,6 +752,8 @@ namespace RemoteAssistant
 
 
         // --- Notification for JPEG preview ---
+        delegate void PostViewRefreshDelegate(object sender, System.ComponentModel.PropertyChangedEventArgs e);
+
         private void PostViewRefreshed(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             this.Dispatcher.BeginInvoke(new PostViewRefreshDelegate(PostViewRefresh),

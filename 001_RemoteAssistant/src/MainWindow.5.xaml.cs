@@ -14,15 +14,6 @@ namespace RemoteAssistant
 {
     public partial class MainWindow : Window
     {
-        /// 
-        /// 接続されているかどうか
-        /// 
-        private bool IsConnected
-        {
-            get;
-            set;
-        }
-
         private void PostViewRefresh(object sender, PropertyChangedEventArgs e)
         {
             // キャプチャー結果取得
@@ -93,6 +84,8 @@ namespace RemoteAssistant
                 }
             }
         }
+
+        delegate void LargePostViewRefreshDelegate(object sender, PropertyChangedEventArgs e);
 
         /// <summary>
         /// Called from the device's property-change notification, which is not assumed to be on the
@@ -401,6 +394,8 @@ namespace RemoteAssistant
             }
         }
 
+        delegate void FileTransferDelegate(object sender, PropertyChangedEventArgs e);
+
         private void FileTransferred(object sender, PropertyChangedEventArgs e)
         {
             // UIスレッドにinvoke
@@ -552,10 +547,73 @@ namespace RemoteAssistant
             return;
         }
 
+        delegate void CamConditionRefreshDelegate(object sender, PropertyChangedEventArgs e);
+
         private void CamConditionChanged(object sender, PropertyChangedEventArgs e)
         {
             // UIスレッドにinvoke
             this.Dispatcher.BeginInvoke(new CamConditionRefreshDelegate(CamConditionDispRefresh), sender, e);
+        }
+
+        /// <summary>
+        /// デバイスの露出設定値リスト(Tv/Av/Sv/Xv)が変わった場合、コンボボックスに再設定する
+        /// </summary>
+        private void CamParamListChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "CamParamListChanged")
+            {
+                // UIスレッドにinvoke
+                this.Dispatcher.BeginInvoke((Action)(() =>
+                {
+                    if (!IsConnected)
+                    {
+                        return;
+                    }
+                    ShutterSpeedCbx.ItemsSource = _mtpDevice.TvCbxItems;
+                    ShutterSpeedCbx.SelectedIndex = _mtpDevice.TvCurrentIndex;
+                    ApertureCbx.ItemsSource = _mtpDevice.AvCbxItems;
+                    ApertureCbx.SelectedIndex = _mtpDevice.AvCurrentIndex;
+                    SensitivityCbx.ItemsSource = _mtpDevice.SvCbxItems;
+                    SensitivityCbx.SelectedIndex = _mtpDevice.SvCurrentIndex;
+                    ExpCmpCbx.ItemsSource = _mtpDevice.XvCbxItems;
+                    ExpCmpCbx.SelectedIndex = _mtpDevice.XvCurrentIndex;
+                }));
+            }
+        }
+
+        /// <summary>
+        /// デバイスが保存先フォルダを変えた場合、その保存先を表示する
+        /// </summary>
+        private void DestinationFolderChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "DestinationFolderChanged")
+            {
+                // UIスレッドにinvoke
+                this.Dispatcher.BeginInvoke((Action)(() =>
+                {
+                    if (!IsConnected)
+                    {
+                        return;
+                    }
+                    SaveFolderTbx.ToolTip = _mtpDevice.saveFolder;
+                }));
+            }
+        }
+
+        /// <summary>
+        /// カメラの設定変更に失敗した場合、メッセージを表示する
+        /// </summary>
+        private void CameraSettingFailed(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "CameraSettingFailed")
+            {
+                // UIスレッドにinvoke
+                this.Dispatcher.BeginInvoke((Action)(() =>
+                {
+                    MessageTextBlock.Inlines.Clear();
+                    MessageTextBlock.Inlines.Add(Properties.Resources.TbxCannotChangeCameraSetting);
+                }));
+            }
         }
     }
 }

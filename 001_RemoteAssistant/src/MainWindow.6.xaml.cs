@@ -545,7 +545,7 @@ namespace RemoteAssistant
                                 DriveCbxItem_MotionBracket.Visibility = Visibility.Visible;
                                 DriveCbxItem_MotionBktSelf.Visibility = Visibility.Visible;
                                 DriveCbxItem_MotionBktSelf2sec.Visibility = Visibility.Visible;
-                                if (_mtpDevice.Model.StartsWith("VELRAVO K-3 Mark III"))
+                                if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III))
                                 {
                                     DriveCbxItem_MotionBktRemote.Visibility = Visibility.Visible;
                                     DriveCbxItem_MotionBktRemote3sec.Visibility = Visibility.Visible;
@@ -556,7 +556,7 @@ namespace RemoteAssistant
                                 // For the same model prefix, exposure modes 13 and 14 also show
                                 // the full motion bracket set. This holds even without the Tv
                                 // bracket support flag.
-                                if (_mtpDevice.Model.StartsWith("VELRAVO K-3 Mark III") && (_mtpDevice.ExposureMode == 13 || _mtpDevice.ExposureMode == 14))
+                                if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III) && (_mtpDevice.ExposureMode == 13 || _mtpDevice.ExposureMode == 14))
                                 {
                                     DriveCbxItem_MotionBracket.Visibility = Visibility.Visible;
                                     DriveCbxItem_MotionBktSelf.Visibility = Visibility.Visible;
@@ -582,13 +582,13 @@ namespace RemoteAssistant
                                 DriveCbxItem_DOFBracket.Visibility = Visibility.Visible;
                                 DriveCbxItem_DOFBktSelf.Visibility = Visibility.Visible;
                                 DriveCbxItem_DOFBktSelf2sec.Visibility = Visibility.Visible;
-                                if (_mtpDevice.Model.StartsWith("VELRAVO K-3 Mark III"))
+                                if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III))
                                 {
                                     DriveCbxItem_DOFBktRemote.Visibility = Visibility.Visible;
                                     DriveCbxItem_DOFBktRemote3sec.Visibility = Visibility.Visible;
                                 }
                             }
-                            else if (_mtpDevice.Model.StartsWith("VELRAVO K-3 Mark III") && _mtpDevice.ExposureMode == 13)
+                            else if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III) && _mtpDevice.ExposureMode == 13)
                             {
                                 DriveCbxItem_DOFBracket.Visibility = Visibility.Visible;
                                 DriveCbxItem_DOFBktSelf.Visibility = Visibility.Visible;
@@ -699,7 +699,7 @@ namespace RemoteAssistant
                                     DriveCbxItem_Remote3secCont_L.Visibility = Visibility.Visible;
                                     DriveCbxItem_BracketRemote3sec.Visibility = Visibility.Visible;
                                 }
-                                else if(!_mtpDevice.Model.StartsWith("VELRAVO KP")) 
+                                else if(!_mtpDevice.Model.StartsWith(Defines.MODEL_KP)) 
                                 {
                                     //KPには昔の遠隔連発が無いため
                                     DriveCbxItem_RemoteCont.Visibility = Visibility.Visible;
@@ -709,7 +709,7 @@ namespace RemoteAssistant
                                 DriveCbxItem_IntMulti.Visibility = Visibility.Visible;
                                 // For the model prefix tested here, mid-speed continuous,
                                 // bracketing, interval movie and star-stream items are not shown.
-                                if (!_mtpDevice.Model.StartsWith("VELRAVO 645Z"))
+                                if (!_mtpDevice.Model.StartsWith(Defines.MODEL_645Z))
                                 {
                                     DriveCbxItem_ContM.Visibility = Visibility.Visible;
                                     DriveCbxItem_Bracket.Visibility = Visibility.Visible;
@@ -718,13 +718,13 @@ namespace RemoteAssistant
                                     DriveCbxItem_StarStream.Visibility = Visibility.Visible;
                                 }
 
-                                if (_mtpDevice.Model.StartsWith("VELRAVO K-1") && _mtpDevice.Model.StartsWith("VELRAVO K-3 Mark III"))
+                                if (_mtpDevice.Model.StartsWith(Defines.MODEL_FF) && _mtpDevice.Model.StartsWith(Defines.MODEL_K_3III))
                                 { 
                                     DriveCbxItem_BracketRemote.Visibility = Visibility.Visible;
                                 }
                                 // The 3-second remote item is not shown for the model prefix
                                 // tested here.
-                                if (!_mtpDevice.Model.StartsWith("VELRAVO KP"))
+                                if (!_mtpDevice.Model.StartsWith(Defines.MODEL_KP))
                                 {
                                     DriveCbxItem_Remote3Sec.Visibility = Visibility.Visible;
                                 }

@@ -1,9 +1,9 @@
 using Microsoft.Win32;
-using VelravoMtpLib;
 using RemoteAssistant.Properties;
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -164,19 +164,19 @@ namespace RemoteAssistant
 			// Any value outside the four known states leaves the post view angles unchanged.
 			switch (rotate)
 			{
-				case (byte)GLLib.FirstRotateState.LANDSCAPE: /* Landscape */
+				case (byte)LvRotationKind.LANDSCAPE: /* Landscape */
 					PostViewPanelRotation.Angle = 0;
 					PostViewImageRotation.Angle = 0;
 					break;
-				case (byte)GLLib.FirstRotateState.PORTRAIT: /* Portrait */
+				case (byte)LvRotationKind.PORTRAIT: /* Portrait */
 					PostViewPanelRotation.Angle = 90;
 					PostViewImageRotation.Angle = 0;
 					break;
-				case (byte)GLLib.FirstRotateState.LANDSCAPE_180: /* Landscape_180 */
+				case (byte)LvRotationKind.LANDSCAPE_180: /* Landscape_180 */
 					PostViewPanelRotation.Angle = 0;
 					PostViewImageRotation.Angle = 180;
 					break;
-				case (byte)GLLib.FirstRotateState.PORTRAIT_180: /* Portrait_180 */
+				case (byte)LvRotationKind.PORTRAIT_180: /* Portrait_180 */
 					PostViewPanelRotation.Angle = 90;
 					PostViewImageRotation.Angle = 180;
 					break;
@@ -245,7 +245,7 @@ namespace RemoteAssistant
 
 				// This model gets a 40 px left shift on the AF position, applied after the bounds
 				// check, so the check uses the raw click.
-				if (_mtpDevice.Model.StartsWith("VELRAVO 645Z")) pos.Offset(-40, 0);
+				if (_mtpDevice.Model.StartsWith(Defines.MODEL_645Z)) pos.Offset(-40, 0);
 			}
 
 			// The AF frame is centred on the click in canvas coordinates (pos2). Its device-sized
@@ -311,6 +311,17 @@ namespace RemoteAssistant
 		}
 
 		/// <summary>
+		/// ウインドウのマウスの左ボタンを押したときの処理
+		/// </summary>
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void MainWindow01_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+		{
+			// マウス操作中はボディステータスの表示を更新しない（MouseLeftButtonUp で解除）
+			IsMouseOperating = true;
+		}
+
+		/// <summary>
 		/// ウインドウのマウスの左ボタンを離したときの処理
 		/// </summary>
 		/// <param name="sender"></param>
@@ -332,6 +343,20 @@ namespace RemoteAssistant
 				return;
 			}
 			_mtpDevice.GreenButton();
+		}
+
+		/// <summary>
+		/// AFボタンが押された時の処理
+		/// </summary>
+		/// <param name="sender"> 送信元(sender)</param>
+		/// <param name="e"> イベント(e)</param>
+		private void AFBtn_Click(object sender, RoutedEventArgs e)
+		{
+			if (IsConnected == false)
+			{
+				return;
+			}
+			_mtpDevice.CamAutoFocus();
 		}
 
 		/// <summary>
@@ -672,6 +697,14 @@ namespace RemoteAssistant
 			}
 		}
 
+		/// <summary>
+		/// 終了ボタンのクリックを処理する。切断と設定の保存は MainWindow01_Closing で行う。
+		/// </summary>
+		private void ExitBtn_Click(object sender, RoutedEventArgs e)
+		{
+			this.Close();
+		}
+
 
 		/// <summary>
 		/// 撮影設定が出来ない場合に、コントロールをdisableにする。
@@ -724,7 +757,7 @@ namespace RemoteAssistant
 			}
 			else
 			{
-				if ((_mtpDevice.Model.StartsWith("VELRAVO K-1")) && (_mtpDevice.IsMovieMode == true))
+				if ((_mtpDevice.Model.StartsWith(Defines.MODEL_FF)) && (_mtpDevice.IsMovieMode == true))
 				{
 					this.LiveViewBtn.IsEnabled = false;
 				}
@@ -743,7 +776,7 @@ namespace RemoteAssistant
 
 			// With GPS on in bulb mode, the shutter button stays disabled even when the other
 			// controls are enabled.
-			if ((LastGPSStatus == GL_GPS.GPS_ON) && (_mtpDevice.ExposureMode == (long)EX_MODE.BULB))
+			if ((LastGPSStatus == (int)(ModeEnableInfo.GPSState >> 7)) && (_mtpDevice.ExposureMode == (long)ExpMode.B))
 			{
 				ShutterBtn.IsEnabled = false;
 			}
@@ -771,20 +804,20 @@ namespace RemoteAssistant
 				MessageTextBlock.Inlines.Add(Properties.Resources.TbxIntervalMode);
 			}
 
-			if (_mtpDevice.DriveModeNew == (int)VelravoMaid.CrDriveMode.CrDrive_TakeMultipleExpo)
+			if (_mtpDevice.DriveModeNew == (int)NewDriveMode.MultiExposureContinuous)
 			{
 				MessageTextBlock.Inlines.Clear();
 				MessageTextBlock.Inlines.Add(Properties.Resources.TbxMultiExpContinuous);
 			}
 
-			if (_mtpDevice.DriveModeNew == (int)VelravoMaid.CrDriveMode.CrDrive_TimerContinuousShooting)
+			if (_mtpDevice.DriveModeNew == (int)NewDriveMode.SelfTimerContinuous)
 			{
 				MessageTextBlock.Inlines.Clear();
 				MessageTextBlock.Inlines.Add(Properties.Resources.TbxSelfTimerContinuous);
 			}
 
 			// Skew CorrectionがオンになっていたらOFFにする  Change Skew Correction Off
-			if (_mtpDevice.ProgMode == (int)VelravoMaid.CrProgramMode.CrProgram_SkewCorrection)
+			if (_mtpDevice.ProgMode == (int)LSProgMode.SkewCorrection)
 			{
 				MessageTextBlock.Inlines.Clear();
 				MessageTextBlock.Inlines.Add(Properties.Resources.TbxSkewCorrection);
@@ -802,7 +835,7 @@ namespace RemoteAssistant
 		/// <returns></returns>
 		private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
 		{
-			if (msg == WM_DEVICECHANGE)
+			if (msg == Defines.WM_DEVICECHANGE)
 			{
 				// Leaving handled false lets the default window procedure and other hooks still
 				// see WM_DEVICECHANGE.
@@ -812,20 +845,20 @@ namespace RemoteAssistant
 				// updated. If nothing was waiting, node changes are ignored.
 				switch (wParam.ToInt32())
 				{
-					case DBT_DEVICEARRIVAL: // = 0x8000
+					case Defines.DBT_DEVICEARRIVAL: // = 0x8000
 						if (IsConnected == false)
 						{
 							_isConnectWaiting = true;
 						}
 						break;
-					case DBT_DEVNODES_CHANGED: // = 0x0007
+					case Defines.DBT_DEVNODES_CHANGED: // = 0x0007
 						if (_isConnectWaiting == true)
 						{
 							ConnectDevice(false);
 							_isConnectWaiting = false;
 						}
 						break;
-					case DBT_DEVICEREMOVECOMPLETE: // = 0x8004
+					case Defines.DBT_DEVICEREMOVECOMPLETE: // = 0x8004
 						if (IsConnected == true)
 						{
 							// A removal broadcast can come from any USB device. The connection is
@@ -844,6 +877,65 @@ namespace RemoteAssistant
 				}
 			}
 			return IntPtr.Zero;
+		}
+
+		// ---- Win32 ----
+		[StructLayout(LayoutKind.Sequential)]
+		private struct DEV_BROADCAST_DEVICEINTERFACE
+		{
+			public int dbcc_size;
+			public int dbcc_devicetype;
+			public int dbcc_reserved;
+			public Guid dbcc_classguid;
+			public short dbcc_name;
+		}
+
+		private const int DBT_DEVTYP_DEVICEINTERFACE = 0x00000005;
+		private const int DEVICE_NOTIFY_WINDOW_HANDLE = 0x00000000;
+		// GUID_DEVINTERFACE_USB_DEVICE
+		private static readonly Guid GuidDevInterfaceUsbDevice = new Guid("A5DCBF10-6530-11D2-901F-00C04FB951ED");
+
+		// RegisterDeviceNotification の戻り値（解除用）
+		private IntPtr _usbDeviceNotificationHandle = IntPtr.Zero;
+
+		[DllImport("user32.dll", SetLastError = true)]
+		private static extern IntPtr RegisterDeviceNotification(IntPtr hRecipient, IntPtr NotificationFilter, int Flags);
+
+		[DllImport("user32.dll", SetLastError = true)]
+		private static extern bool UnregisterDeviceNotification(IntPtr Handle);
+
+		[DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern bool GetDiskFreeSpaceEx(string lpDirectoryName, out ulong lpFreeBytesAvailable,
+			out ulong lpTotalNumberOfBytes, out ulong lpTotalNumberOfFreeBytes);
+
+		/// <summary>
+		/// USBデバイスの接続/切断(WM_DEVICECHANGE の DBT_DEVICEARRIVAL, DBT_DEVICEREMOVECOMPLETE)を
+		/// このウインドウに通知させる
+		/// </summary>
+		/// <param name="hwnd"> ウインドウハンドル</param>
+		private void RegisterUsbDeviceNotification(IntPtr hwnd)
+		{
+			DEV_BROADCAST_DEVICEINTERFACE dbi = new DEV_BROADCAST_DEVICEINTERFACE();
+			dbi.dbcc_size = Marshal.SizeOf(dbi);
+			dbi.dbcc_devicetype = DBT_DEVTYP_DEVICEINTERFACE;
+			dbi.dbcc_classguid = GuidDevInterfaceUsbDevice;
+			IntPtr buffer = Marshal.AllocHGlobal(dbi.dbcc_size);
+			Marshal.StructureToPtr(dbi, buffer, false);
+			_usbDeviceNotificationHandle = RegisterDeviceNotification(hwnd, buffer, DEVICE_NOTIFY_WINDOW_HANDLE);
+			Marshal.FreeHGlobal(buffer);
+		}
+
+		/// <summary>
+		/// USBデバイスの通知を解除する
+		/// </summary>
+		private void UnregisterUsbDeviceNotification()
+		{
+			if (_usbDeviceNotificationHandle != IntPtr.Zero)
+			{
+				UnregisterDeviceNotification(_usbDeviceNotificationHandle);
+				_usbDeviceNotificationHandle = IntPtr.Zero;
+			}
 		}
 
 		private void VersionBtn_Click(object sender, RoutedEventArgs e)
@@ -1149,6 +1241,46 @@ namespace RemoteAssistant
 			}
 			this._IsFileImageSizeChanging = false;
 			ShutterBtn.Focus();
+		}
+
+		/// <summary>
+		/// 記録画像サイズ コンボボックスに出す項目の設定
+		/// </summary>
+		/// <param name="mode"> ImgSizeCbxMode (SLR, LS_Norm, LS_Cals)</param>
+		private void ImageSizeCbiSetting(int mode)
+		{
+			switch (mode)
+			{
+				case ImgSizeCbxMode.LS_Norm:
+					CbiImageSizeL.Visibility = Visibility.Visible;
+					CbiImageSizeM.Visibility = Visibility.Visible;
+					CbiImageSizeS.Visibility = Visibility.Visible;
+					CbiImageSizeXS.Visibility = Visibility.Visible;
+					CbiImageSize2M.Visibility = Visibility.Visible;
+					CbiImageSize1M.Visibility = Visibility.Visible;
+					CbiImageSizeVGA.Visibility = Visibility.Visible;
+					break;
+				case ImgSizeCbxMode.LS_Cals:
+					// CALSモードは小さいサイズのみ
+					CbiImageSizeL.Visibility = Visibility.Collapsed;
+					CbiImageSizeM.Visibility = Visibility.Collapsed;
+					CbiImageSizeS.Visibility = Visibility.Collapsed;
+					CbiImageSizeXS.Visibility = Visibility.Collapsed;
+					CbiImageSize2M.Visibility = Visibility.Visible;
+					CbiImageSize1M.Visibility = Visibility.Visible;
+					CbiImageSizeVGA.Visibility = Visibility.Visible;
+					break;
+				case ImgSizeCbxMode.SLR:
+				default:
+					CbiImageSizeL.Visibility = Visibility.Visible;
+					CbiImageSizeM.Visibility = Visibility.Visible;
+					CbiImageSizeS.Visibility = Visibility.Visible;
+					CbiImageSizeXS.Visibility = Visibility.Visible;
+					CbiImageSize2M.Visibility = Visibility.Collapsed;
+					CbiImageSize1M.Visibility = Visibility.Collapsed;
+					CbiImageSizeVGA.Visibility = Visibility.Collapsed;
+					break;
+			}
 		}
 
 		private void MoviePixSizeCbx_DropDownOpened(object sender, EventArgs e)

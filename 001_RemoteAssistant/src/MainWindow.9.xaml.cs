@@ -6,14 +6,11 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using MTPLib;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 
 using System.Threading;
 using LSStatus = System.Tuple<System.String, System.Boolean, System.Windows.Media.Brush>;
-using CallBackLoopCommands = System.Tuple<RemoteAssistant.CallBackDlg.Commands, MTPLib.EventParamTypes>;
-using PropertyChanged;
 using System.IO;
 using System.Text.RegularExpressions;
 
@@ -24,9 +21,6 @@ namespace RemoteAssistant
     /// </summary>
     public partial class MainWindow : Window
     {
-        //接続フラグ
-        private bool IsConnected { get; set; }
-
         #region 焦点距離関連メソッド
 
         /// <summary>
@@ -84,7 +78,7 @@ namespace RemoteAssistant
             if (TSBulbTime > TSBulbTimeLimit)
             {
                 TSBulbTime = TSBulbTimeLimit;
-                RefreshTbxBulbTime(BulbTimeElement.sec);
+                RefreshTbxBulbTime(sbte.sec);
             }
             RefreshTbxBulbTime(SelectedBulbTimeElement);
         }
@@ -96,7 +90,7 @@ namespace RemoteAssistant
             if (TSBulbTime < TimeSpan.Zero)
             {
                 TSBulbTime = TimeSpan.Zero;
-                RefreshTbxBulbTime(BulbTimeElement.sec);
+                RefreshTbxBulbTime(sbte.sec);
             }
             RefreshTbxBulbTime(SelectedBulbTimeElement);
         }
@@ -106,7 +100,7 @@ namespace RemoteAssistant
             TbxBulbSec.Foreground = HighlightColor;
             TbxBulbMin.Foreground = DefaultColor;
             TbxBulbHur.Foreground = DefaultColor;
-            SelectedBulbTimeElement = BulbTimeElement.sec;
+            SelectedBulbTimeElement = sbte.sec;
             TimeStep = OneSecond;
         }
 
@@ -115,7 +109,7 @@ namespace RemoteAssistant
             TbxBulbSec.Foreground = DefaultColor;
             TbxBulbMin.Foreground = HighlightColor;
             TbxBulbHur.Foreground = DefaultColor;
-            SelectedBulbTimeElement = BulbTimeElement.min;
+            SelectedBulbTimeElement = sbte.min;
             TimeStep = OneMinute;
         }
 
@@ -124,7 +118,7 @@ namespace RemoteAssistant
             TbxBulbSec.Foreground = DefaultColor;
             TbxBulbMin.Foreground = DefaultColor;
             TbxBulbHur.Foreground = HighlightColor;
-            SelectedBulbTimeElement = BulbTimeElement.hour;
+            SelectedBulbTimeElement = sbte.hour;
             TimeStep = OneHour;
         }
 
@@ -133,15 +127,15 @@ namespace RemoteAssistant
         /// left unchanged, because stepping a larger unit does not change them unless the value was
         /// clamped.
         /// </summary>
-        private void RefreshTbxBulbTime(BulbTimeElement flag)
+        private void RefreshTbxBulbTime(sbte flag)
         {
             //時
             TbxBulbHur.Text = TSBulbTime.ToString(@"hh\:");
-            if (flag == BulbTimeElement.hour)
+            if (flag == sbte.hour)
                 return;
             //分
             TbxBulbMin.Text = TSBulbTime.ToString(@"mm\'");
-            if (flag == BulbTimeElement.min)
+            if (flag == sbte.min)
                 return;
             //秒
             TbxBulbSec.Text = TSBulbTime.ToString(@"ss\""");
@@ -248,7 +242,7 @@ namespace RemoteAssistant
             {
                 try
                 {
-                    RefreshTbxBulbTime(BulbTimeElement.sec);
+                    RefreshTbxBulbTime(sbte.sec);
                     // The up and down buttons are only enabled again after the timer has stopped.
                     if (!_isBulbTimerStarted)
                     {
@@ -296,6 +290,91 @@ namespace RemoteAssistant
             }
         }
 
+        // タッチAFでのレリーズ: AF から レリーズまでの待ち時間(ms)
+        private const int ReleaseBtnPressDelayMSec = 500;
+
+        private void ShutterBtn_Click(object sender, RoutedEventArgs e)
+        {
+            if (!IsConnected) return;
+            SendReleaseCommand(false);
+        }
+
+        /// <summary>
+        /// Click より先に来る。アプリから始めたバルブ露光中のクリックは露光の終了とし、
+        /// Click（新たなレリーズ）にはしない。
+        /// </summary>
+        private void ShutterBtn_PreviewMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            if (!IsConnected) return;
+            if (_isBulb && _isInitiateCaptureFromApp && !_mtpDevice.IsMovieMode)
+            {
+                _mtpDevice.CamRelease(false);
+                _isInitiateCaptureFromApp = false;
+                StopBulbTimer();
+                ShutterBtn.ReleaseMouseCapture();
+                e.Handled = true;
+            }
+        }
+
+        /// <summary>
+        /// レリーズ。動画モードでは記録の開始/停止、バルブでは露光開始(終了はバルブタイマーか次のクリック)。
+        /// AF後のレリーズ(IsReleaseWithAF)はデバイスが行う。
+        /// </summary>
+        /// <param name="afFirst">true: 先にAF(タッチAF)し、待ってからレリーズ</param>
+        private void SendReleaseCommand(bool afFirst)
+        {
+            if (!IsConnected) return;
+
+            if (_mtpDevice.IsMovieMode)
+            {
+                //動画記録の開始/停止
+                if (_mtpDevice.IsMovieRecording)
+                {
+                    _mtpDevice.CamRelease(false);
+                    _isMovRec = false;
+                }
+                else
+                {
+                    _mtpDevice.CamRelease(true);
+                    _isMovRec = true;
+                }
+                return;
+            }
+
+            if (_isBulb)
+            {
+                //バルブ露光開始
+                _mtpDevice.CamRelease(true);
+                // 本体のバルブタイマーでなければ、露光の終了はアプリで行う
+                if (!_mtpDevice.IsCamBulbTimer)
+                {
+                    _isInitiateCaptureFromApp = true;
+                    if (_useAppBulbTimerFlag)
+                    {
+                        StartBulbTimer();
+                    }
+                }
+                return;
+            }
+
+            if (afFirst && !_mtpDevice.IsReleaseWithAF)
+            {
+                _mtpDevice.CamAutoFocus();
+                ReleaseBtnPressDelayTimer.Change(ReleaseBtnPressDelayMSec, Timeout.Infinite);
+                return;
+            }
+            _mtpDevice.CamRelease(true);
+        }
+
+        /// <summary>
+        /// AF後の待ち時間が過ぎたらレリーズ（タイマースレッド）
+        /// </summary>
+        private void ReleaseBtnPressTimerCallback(object o)
+        {
+            if (!IsConnected) return;
+            _mtpDevice.CamRelease(true);
+        }
+
         #endregion
 
         #region 構図補正
@@ -307,12 +386,12 @@ namespace RemoteAssistant
             // and 6 resets. The camera returns the resulting direction and amount.
             switch (_mtpDevice.CompositionAdjustment(2, 1, out bDir, out bAmt))
             {
-                case ErrorCodes.ERROR_NONE:
+                case MtpResCode.Ok:
                     if (!CompositionAdjDownBtn.IsEnabled) CompositionAdjDownBtn.IsEnabled = true;
                     break;
                 // If the camera reports the property as unsupported, only the button in that
                 // direction is disabled.
-                case ErrorCodes.ERROR_DEV_PROP_NOT_SUPPORTED:
+                case MtpResCode.DevicePropNotSupported:
                     CompositionAdjUpBtn.IsEnabled = false;
                     break;
                 default:
@@ -338,10 +417,10 @@ namespace RemoteAssistant
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
             switch (_mtpDevice.CompositionAdjustment(3, 1, out bDir, out bAmt))
             {
-                case ErrorCodes.ERROR_NONE:
+                case MtpResCode.Ok:
                     if (!CompositionAdjUpBtn.IsEnabled) CompositionAdjUpBtn.IsEnabled = true;
                     break;
-                case ErrorCodes.ERROR_DEV_PROP_NOT_SUPPORTED:
+                case MtpResCode.DevicePropNotSupported:
                     CompositionAdjDownBtn.IsEnabled = false;
                     break;
                 default:
@@ -365,10 +444,10 @@ namespace RemoteAssistant
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
             switch (_mtpDevice.CompositionAdjustment(1, 1, out bDir, out bAmt))
             {
-                case ErrorCodes.ERROR_NONE:
+                case MtpResCode.Ok:
                     if (!CompositionAdjRightBtn.IsEnabled) CompositionAdjRightBtn.IsEnabled = true;
                     break;
-                case ErrorCodes.ERROR_DEV_PROP_NOT_SUPPORTED:
+                case MtpResCode.DevicePropNotSupported:
                     CompositionAdjLeftBtn.IsEnabled = false;
                     break;
                 default:
@@ -392,10 +471,10 @@ namespace RemoteAssistant
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
             switch (_mtpDevice.CompositionAdjustment(0, 1, out bDir, out bAmt))
             {
-                case ErrorCodes.ERROR_NONE:
+                case MtpResCode.Ok:
                     if (!CompositionAdjLeftBtn.IsEnabled) CompositionAdjLeftBtn.IsEnabled = true;
                     break;
-                case ErrorCodes.ERROR_DEV_PROP_NOT_SUPPORTED:
+                case MtpResCode.DevicePropNotSupported:
                     CompositionAdjRightBtn.IsEnabled = false;
                     break;
                 default:
@@ -420,10 +499,10 @@ namespace RemoteAssistant
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
             switch (_mtpDevice.CompositionAdjustment(5, 1, out bDir, out bAmt))
             {
-                case ErrorCodes.ERROR_NONE:
+                case MtpResCode.Ok:
                     if (!CompositionAdjRMinusBtn.IsEnabled) CompositionAdjRMinusBtn.IsEnabled = true;
                     break;
-                case ErrorCodes.ERROR_DEV_PROP_NOT_SUPPORTED:
+                case MtpResCode.DevicePropNotSupported:
                     CompositionAdjRPlusBtn.IsEnabled = false;
                     break;
                 default:
@@ -472,10 +551,10 @@ namespace RemoteAssistant
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
             switch (_mtpDevice.CompositionAdjustment(4, 1, out bDir, out bAmt))
             {
-                case ErrorCodes.ERROR_NONE:
+                case MtpResCode.Ok:
                     if (!CompositionAdjRPlusBtn.IsEnabled) CompositionAdjRPlusBtn.IsEnabled = true;
                     break;
-                case ErrorCodes.ERROR_DEV_PROP_NOT_SUPPORTED:
+                case MtpResCode.DevicePropNotSupported:
                     CompositionAdjRMinusBtn.IsEnabled = false;
                     break;
                 default:
@@ -692,6 +771,34 @@ namespace RemoteAssistant
             }
         }
 
+        private void SaveFolderBtn_Click(object sender, RoutedEventArgs e)
+        {
+            ShowSaveFolderSelectDlg();
+        }
+
+        /// <summary>
+        /// 保存先フォルダ選択ダイアログ。選んだフォルダを表示し、接続中(接続処理中を含む)はデバイスに
+        /// 今回の保存先サブフォルダを渡す。
+        /// </summary>
+        private void ShowSaveFolderSelectDlg()
+        {
+            if (_saveFolder != null)
+            {
+                saveFolderDlg.SelectedPath = _saveFolder;
+            }
+            if (saveFolderDlg.ShowDialog(win32handle) == System.Windows.Forms.DialogResult.OK)
+            {
+                _saveFolder = saveFolderDlg.SelectedPath;
+                SaveFolderTbx.Text = _saveFolder;
+                SaveFolderTbx.ToolTip = _saveFolder;
+                if (_mtpDevice != null)
+                {
+                    _mtpDevice.saveFolder = SelectSubFolder(_saveFolder, AppOptions.CurrentSetting.IsAutoCreateSubFolder, AppOptions.CurrentSetting.RuleOfCreateSubFolder,
+                                                            AppOptions.CurrentSetting.SubFolderBaseName, AppOptions.CurrentSetting.NumberOfDigitsOfSubFolderNumber);
+                }
+            }
+        }
+
         private void WBColorTempBtn_Click(object sender, RoutedEventArgs e)
         {
             ColorTempDlgWindow CtDlg = new ColorTempDlgWindow();
@@ -778,6 +885,69 @@ namespace RemoteAssistant
         private void MenuItemMinimize_Click(object sender, RoutedEventArgs e)
         {
             this.WindowState = WindowState.Minimized;
+        }
+
+        private void ResizeBtn_Click(object sender, RoutedEventArgs e)
+        {
+            // 通常サイズと縮小(電子望遠鏡)を切り替える。拡大中は通常サイズに戻す。
+            if (_mainWindowState == (int)AppWindowSizeState.Normal)
+            {
+                MenuItemShrink_Click(sender, e);
+            }
+            else
+            {
+                MenuItemRestore_Click(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// ウインドウ、ライブビューキャンバス、ポストビューパネル、メッセージ欄の大きさを
+        /// AppWindowSizeState の値に合わせる
+        /// </summary>
+        private void ChangeMainWindowState(int state)
+        {
+            double lvWidth = Defines.DefaultLVCanvasWidth;
+            double lvHeight = Defines.DefaultLVCanvasHeight;
+            double pvWidth = Defines.DefaultPostViewPanelWidth;
+            double pvHeight = Defines.DefaultPostViewPanelHeight;
+            switch (state)
+            {
+                case (int)AppWindowSizeState.Middle:
+                    // 縮小(電子望遠鏡): 操作パネルのみ
+                    this.Width = Defines.NarrowWindowWidth;
+                    this.Height = Defines.DefaultWindowHeight;
+                    MsgTbSv.Width = Defines.NarrowMsgTbWidth;
+                    break;
+                case (int)AppWindowSizeState.Maximized:
+                    // 拡大: 高精細ライブビュー
+                    this.Width = Defines.WideWindowWidth;
+                    this.Height = Defines.WideWindowHeight;
+                    MsgTbSv.Width = Defines.DefaultMsgTbWidth;
+                    lvWidth = Defines.WideLVCanvasWidth;
+                    lvHeight = Defines.WideLVCanvasHeight;
+                    pvWidth = Defines.WidePostViewPanelWidth;
+                    pvHeight = Defines.WidePostViewPanelHeight;
+                    break;
+                case (int)AppWindowSizeState.Normal:
+                default:
+                    this.Width = Defines.DefaultWindowWidth;
+                    this.Height = Defines.DefaultWindowHeight;
+                    MsgTbSv.Width = Defines.DefaultMsgTbWidth;
+                    break;
+            }
+            // ライブビューキャンバスとその中の画像・グリッド、ポストビューパネルとその画像
+            LVCanvas.Width = LiveViewImg.Width = LVGrid.Width = lvWidth;
+            LVCanvas.Height = LiveViewImg.Height = LVGrid.Height = lvHeight;
+            PostViewPanel.Width = PostViewImg.Width = pvWidth;
+            PostViewPanel.Height = PostViewImg.Height = pvHeight;
+            _mainWindowState = state;
+
+            // 縮小中のリサイズボタンは元に戻す向き(左右反転)で表示
+            ResizeBtnImg.RenderTransformOrigin = new Point(0.5, 0.5);
+            ResizeBtnImg.RenderTransform = new ScaleTransform((state == (int)AppWindowSizeState.Middle) ? -1 : 1, 1);
+
+            // ポストビューパネルの位置はウインドウ幅で決まる
+            RotateLvPanel(false);
         }
         
         #endregion

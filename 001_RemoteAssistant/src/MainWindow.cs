@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using static ImageTransmitter2.CommandOperator;
 
 namespace RemoteAssistant
 {

@@ -21,6 +21,8 @@ using System.Drawing.Design;
 using System.Windows.Interop;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Threading;
+using System.ComponentModel;
+using RemoteAssistant.MtpDeviceUtility;
 
 namespace RemoteAssistant
 {
@@ -31,6 +33,20 @@ namespace RemoteAssistant
     {
         // MTPデバイス
         private List<MtpDevice> _mtpDevices = new List<MtpDevice>();
+        // 接続中のデバイス
+        private MtpDevice _mtpDevice;
+
+        // PropertyChanged イベントハンドラ
+        private PropertyChangedEventHandler _mtpCamLVChanged;
+        private PropertyChangedEventHandler _mtpCamTransferringFileNameNotified;
+        private PropertyChangedEventHandler _mtpCamPostViewChanged;
+        private PropertyChangedEventHandler _mtpCamLargePostViewChanged;
+        private PropertyChangedEventHandler _mtpCamFileTransferred;
+        private PropertyChangedEventHandler _mtpCamConditionChanged;
+        private PropertyChangedEventHandler _mtpCamParameterListChanged;
+        private PropertyChangedEventHandler _mtpDestinationFolderChanged;
+        private PropertyChangedEventHandler _mtpCameraSettingFailed;
+        private PropertyChangedEventHandler _bulbTimerTicked;
 
 
         // カメラモデル名 
@@ -100,6 +116,105 @@ namespace RemoteAssistant
         private int LastLvAfMode = -1;
         private int LastSD1Format = -1;
         private int LastSD2Format = -1;
+        private bool LastSD1Activity = false;
+        private bool LastSD2Activity = false;
+        private bool LastMirrorUpMode = false;
+        private bool LastMovieModeFlag = false;
+        private bool LastRemoteControlWithLvFlag = false;
+        private int LastGPSStatus = -1;
+        private int LastColorTemp = -1;
+        private int LastSupportImageToneNum = -1;
+
+        // 操作中フラグ（ユーザー操作中はカメラ側の値で上書きしない）
+        private bool _IsTvModifing = false;
+        private bool _IsAvModifing = false;
+        private bool _IsSvModifing = false;
+        private bool _IsXvModifing = false;
+        private bool _IsWBModifing = false;
+        private bool _IsLSWBModifing = false;
+        private bool _IsCIModeModifing = false;
+        private bool _IsDriveModeModifing = false;
+        private bool _isBktModeModifing = false;
+        private bool _isBktStepModifing = false;
+        private bool _IsFileFormatChanging = false;
+        private bool _IsFileImageSizeChanging = false;
+        private bool _IsJpegCmpChanging = false;
+        private bool _IsMoviePixSizeChanging = false;
+        private bool _IsMovieFrameRateChanging = false;
+        private bool _IsSlotSettingChanging = false;
+        private bool _IsMovieSlotSettingChanging = false;
+        private bool _IsFocalLengthChanging = false;
+        private bool _IsLSFocusSettingChanging = false;
+        private bool _isCardWriteModeChanging = false;
+
+        // 状態フラグ
+        private bool IndependentMirrorUp = false;
+        private bool IsOperationInhibited = false;
+        private bool IsMouseOperating = false;
+        private bool SlotSettingCbxImgChengeRequest = false;
+        private bool _isInitiateCaptureFromApp = false;
+        private bool _isLvZoomCanceled = false;
+        private bool _brackettingStarted = false;
+        private bool _isAstro3Disp = false;
+        private bool _gradNDDisp = false;
+        private bool _imageSaveWarningShowed = false;
+        private bool _isConnectWaiting = false;
+        private bool _isBulb = false;
+        private bool _fixefTvValue = false;
+        private bool _useAppBulbTimerFlag = false;
+        private bool _expStepFlg = false;
+        private bool _isMovRec = false;
+        private int _mainWindowState = 0;
+
+        // 構図補正の方向と量
+        private byte cmpAdjDirX = 6;
+        private byte cmpAdjDirY = 6;
+        private byte cmpAdjDirR = 6;
+        private byte cmpAdjX = 0;
+        private byte cmpAdjY = 0;
+        private byte cmpAdjR = 0;
+
+        // 焦点距離リスト
+        private ObservableCollection<string> _ocFocalLength;
+
+        // デコーダ
+        private JpegBitmapDecoder jpgLv;
+        private JpegBitmapDecoder jpgPostView;
+
+        // ポストビューウインドウ
+        private PostViewWindow PVWindow;
+
+        // 保存先ドライブと空き容量（ネットワークドライブの場合）
+        private DriveInfo _driveToSave;
+        private ulong freeBytesAvailable;
+        private ulong totalNumberOfBytes;
+        private ulong totalNumberOfFreeBytes;
+
+        // アプリ、外部ビューア、DCU5
+        private string _appDir;
+        private string _outerViewerPath;
+        private bool _existOuterViewer = false;
+        private string _pathOfDcu5;
+        private bool _tempDcu5LinkSw = false;
+        private bool _cmdopIsLinkLrPlugin = false;
+        private bool _isDotNet451Later = false;
+
+        // フォルダ選択ダイアログのオーナー
+        private WindowWrapper win32handle;
+
+        // タイマー
+        private System.Threading.Timer movieRecordingTimer;
+        private System.Threading.TimerCallback movieRecordingTimerDelegate;
+        private System.Threading.Timer ReleaseBtnPressDelayTimer;
+        private System.Threading.TimerCallback ReleaseBtnPressDelayDelegate;
+        private System.Threading.Timer ExposureTimer;
+        private System.Threading.TimerCallback BulbTimerTickDelegate;
+
+        // テストボタン用の回転状態
+        private int rotate = -1;
+
+        // デバイス情報（切断検出用）
+        private byte[] deviceInfo;
 
 
         // File directory to keep images.
@@ -136,6 +251,12 @@ namespace RemoteAssistant
         /// OneHour are the alternative step sizes.
         /// </summary>
         TimeSpan TimeStep = TimeSpan.FromSeconds(1);
+        // 選択中の時間単位（時・分・秒）
+        sbte SelectedBulbTimeElement = sbte.sec;
+        // バルブタイマー動作中
+        private bool _isBulbTimerStarted = false;
+        // セルフタイマーの待ち秒数
+        private int _selfTimerWait = 0;
 
         Brush HighlightColor = new SolidColorBrush(Colors.Yellow);
         Brush DefaultColor = new SolidColorBrush(System.Windows.SystemColors.ControlLightBrush.Color);
