@@ -556,7 +556,7 @@ namespace RemoteAssistant
         }
 
         /// <summary>
-        /// デバイスの露出設定値リスト(Tv/Av/Sv/Xv)が変わった場合、コンボボックスに再設定する
+        /// デバイスの露出設定値リスト(Tv/Av/Sv/Xv、ブラケットステップ)が変わった場合、コンボボックスに再設定する
         /// </summary>
         private void CamParamListChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -577,6 +577,11 @@ namespace RemoteAssistant
                     SensitivityCbx.SelectedIndex = _mtpDevice.SvCurrentIndex;
                     ExpCmpCbx.ItemsSource = _mtpDevice.XvCbxItems;
                     ExpCmpCbx.SelectedIndex = _mtpDevice.XvCurrentIndex;
+                    if (_mtpDevice.IsExpBracketSupport)
+                    {
+                        ExpBracketStepCbx.ItemsSource = _mtpDevice.ExpBracketStepCbxItems;
+                        ExpBracketStepCbx.SelectedIndex = _mtpDevice.EvBracketStepCurrentIndex;
+                    }
                 }));
             }
         }
