@@ -414,14 +414,737 @@ namespace RemoteAssistant
         internal Button OptionBtn = new Button();
 
         /// <summary>
-        /// Wires every event handler onto the control fields declared above. It only subscribes
-        /// handlers: it never builds a layout or adds any control to the window's content. Each
-        /// call adds the handlers again, so calling it twice makes every handler run twice per
-        /// event.
+        /// Builds the window's layout from the control fields declared above, placing each one
+        /// once in the panel tree set as the window's Content (the WinCntx items in its context
+        /// menu), then wires every event handler onto them. It is meant to run once: a second
+        /// call would try to place the controls again, and would add the handlers again so that
+        /// every handler ran twice per event.
         /// </summary>
         public void InitializeComponent()
         {
             MainWindow01 = this;
+
+            // The window has no XAML, so its layout is built here: every control field above is
+            // placed once in the panel tree set as the window's Content, or in the window's
+            // context menu.
+            Width = Defines.DefaultWindowWidth;
+            Height = Defines.DefaultWindowHeight;
+
+            WinCntxItemShrink.Header = "Shrink";
+            WinCntxItemRestore.Header = "Restore";
+            WinCntxItemExpand.Header = "Expand";
+            WinCntxItemMinimize.Header = "Minimize";
+            ContextMenu = new System.Windows.Controls.ContextMenu();
+            ContextMenu.Items.Add(WinCntxItemShrink);
+            ContextMenu.Items.Add(WinCntxItemRestore);
+            ContextMenu.Items.Add(WinCntxItemExpand);
+            ContextMenu.Items.Add(WinCntxItemMinimize);
+
+            StackPanel rootPanel = new StackPanel();
+            rootPanel.Orientation = Orientation.Horizontal;
+            Content = rootPanel;
+            ScrollViewer leftSv = new ScrollViewer();
+            leftSv.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+            rootPanel.Children.Add(leftSv);
+            StackPanel leftPanel = new StackPanel();
+            leftPanel.Width = Defines.DefaultMsgTbWidth;
+            leftSv.Content = leftPanel;
+            StackPanel rightPanel = new StackPanel();
+            rootPanel.Children.Add(rightPanel);
+
+            // Connection and status row
+            WrapPanel connectRow = new WrapPanel();
+            leftPanel.Children.Add(connectRow);
+            ConnectBtn.Content = RemoteAssistant.Properties.Resources.BtnConnect;
+            ModelNameLbl.Content = RemoteAssistant.Properties.Resources.Model_NoConnect;
+            SerialNoLbl.Content = RemoteAssistant.Properties.Resources.Serial_NoConnect;
+            connectRow.Children.Add(ConnectBtn);
+            connectRow.Children.Add(ModelNameLbl);
+            connectRow.Children.Add(SerialNoLbl);
+            connectRow.Children.Add(ConnectStateImg);
+            connectRow.Children.Add(BatteryLevelImg);
+            connectRow.Children.Add(TempWarningImg);
+            connectRow.Children.Add(GPSStatusImg);
+
+            // Exposure mode row
+            WrapPanel modeRow = new WrapPanel();
+            leftPanel.Children.Add(modeRow);
+            PreviewBtn.Content = "Preview";
+            MovieModeBtn.Content = "Movie";
+            AdvHypLbl.Content = "AdvHyP";
+            LsProgModeLbl.Content = "Program";
+            LsUserMovieLbl.Content = "Movie";
+            modeRow.Children.Add(PreviewBtn);
+            modeRow.Children.Add(MovieModeBtn);
+            modeRow.Children.Add(ExpModeImg);
+            modeRow.Children.Add(UserModeImg);
+            modeRow.Children.Add(HyperModeImg);
+            modeRow.Children.Add(ShiftModeImg);
+            modeRow.Children.Add(AdvHypLbl);
+            modeRow.Children.Add(LsProgModeLbl);
+            modeRow.Children.Add(LsProgModeImg);
+            modeRow.Children.Add(LsUserMovieLbl);
+            modeRow.Children.Add(LsUserProgModeImg);
+
+            // AF and drive row
+            WrapPanel afDriveRow = new WrapPanel();
+            leftPanel.Children.Add(afDriveRow);
+            AFModeLbl.Content = "AF";
+            DriveModeLbl.Content = "Drive";
+            ExModeLbl.Content = "Mirror up";
+            afDriveRow.Children.Add(AFModeLbl);
+            afDriveRow.Children.Add(AFModeImg);
+            afDriveRow.Children.Add(DriveModeLbl);
+            afDriveRow.Children.Add(DriveModeCbx);
+            afDriveRow.Children.Add(ExModeLbl);
+            afDriveRow.Children.Add(ExModeImg);
+            // Drive mode items in nominal order; DriveModeLUT maps each index to the camera's code.
+            DriveModeCbx.Items.Add(new ComboBoxItem() { Content = "Single" });
+            DriveCbxItem_ContH.Content = "Continuous H";
+            DriveModeCbx.Items.Add(DriveCbxItem_ContH);
+            DriveCbxItem_ContM.Content = "Continuous M";
+            DriveModeCbx.Items.Add(DriveCbxItem_ContM);
+            DriveCbxItem_ContL.Content = "Continuous L";
+            DriveModeCbx.Items.Add(DriveCbxItem_ContL);
+            DriveModeCbx.Items.Add(new ComboBoxItem() { Content = "Self-timer 12s" });
+            DriveCbxItem_SelfTmr2s.Content = "Self-timer 2s";
+            DriveModeCbx.Items.Add(DriveCbxItem_SelfTmr2s);
+            DriveCbxItem_SelfTmrCont.Content = "Self-timer continuous";
+            DriveModeCbx.Items.Add(DriveCbxItem_SelfTmrCont);
+            DriveCbxItem_SelfTmrContHi.Content = "Self-timer continuous H";
+            DriveModeCbx.Items.Add(DriveCbxItem_SelfTmrContHi);
+            DriveCbxItem_SelfTmrContMi.Content = "Self-timer continuous M";
+            DriveModeCbx.Items.Add(DriveCbxItem_SelfTmrContMi);
+            DriveCbxItem_SelfTmrContLo.Content = "Self-timer continuous L";
+            DriveModeCbx.Items.Add(DriveCbxItem_SelfTmrContLo);
+            DriveCbxItem_SelfTmr2secContHi.Content = "Self-timer 2s continuous H";
+            DriveModeCbx.Items.Add(DriveCbxItem_SelfTmr2secContHi);
+            DriveCbxItem_SelfTmr2secContMi.Content = "Self-timer 2s continuous M";
+            DriveModeCbx.Items.Add(DriveCbxItem_SelfTmr2secContMi);
+            DriveCbxItem_SelfTmr2secContLo.Content = "Self-timer 2s continuous L";
+            DriveModeCbx.Items.Add(DriveCbxItem_SelfTmr2secContLo);
+            DriveCbxItem_Remote.Content = "Remote";
+            DriveModeCbx.Items.Add(DriveCbxItem_Remote);
+            DriveCbxItem_Remote3Sec.Content = "Remote 3s";
+            DriveModeCbx.Items.Add(DriveCbxItem_Remote3Sec);
+            DriveCbxItem_RemoteCont.Content = "Remote continuous";
+            DriveModeCbx.Items.Add(DriveCbxItem_RemoteCont);
+            DriveCbxItem_RemoteCont_H.Content = "Remote continuous H";
+            DriveModeCbx.Items.Add(DriveCbxItem_RemoteCont_H);
+            DriveCbxItem_RemoteCont_M.Content = "Remote continuous M";
+            DriveModeCbx.Items.Add(DriveCbxItem_RemoteCont_M);
+            DriveCbxItem_RemoteCont_L.Content = "Remote continuous L";
+            DriveModeCbx.Items.Add(DriveCbxItem_RemoteCont_L);
+            DriveCbxItem_Remote3secCont_H.Content = "Remote 3s continuous H";
+            DriveModeCbx.Items.Add(DriveCbxItem_Remote3secCont_H);
+            DriveCbxItem_Remote3secCont_M.Content = "Remote 3s continuous M";
+            DriveModeCbx.Items.Add(DriveCbxItem_Remote3secCont_M);
+            DriveCbxItem_Remote3secCont_L.Content = "Remote 3s continuous L";
+            DriveModeCbx.Items.Add(DriveCbxItem_Remote3secCont_L);
+            DriveCbxItem_Bracket.Content = "Bracket";
+            DriveModeCbx.Items.Add(DriveCbxItem_Bracket);
+            DriveCbxItem_BracketSelf.Content = "Bracket self-timer";
+            DriveModeCbx.Items.Add(DriveCbxItem_BracketSelf);
+            DriveCbxItem_BracketSelf2sec.Content = "Bracket self-timer 2s";
+            DriveModeCbx.Items.Add(DriveCbxItem_BracketSelf2sec);
+            DriveCbxItem_BracketRemote.Content = "Bracket remote";
+            DriveModeCbx.Items.Add(DriveCbxItem_BracketRemote);
+            DriveCbxItem_BracketRemote3sec.Content = "Bracket remote 3s";
+            DriveModeCbx.Items.Add(DriveCbxItem_BracketRemote3sec);
+            DriveCbxItem_MotionBracket.Content = "Motion bracket";
+            DriveModeCbx.Items.Add(DriveCbxItem_MotionBracket);
+            DriveCbxItem_MotionBktSelf.Content = "Motion bracket self-timer";
+            DriveModeCbx.Items.Add(DriveCbxItem_MotionBktSelf);
+            DriveCbxItem_MotionBktSelf2sec.Content = "Motion bracket self-timer 2s";
+            DriveModeCbx.Items.Add(DriveCbxItem_MotionBktSelf2sec);
+            DriveCbxItem_MotionBktRemote.Content = "Motion bracket remote";
+            DriveModeCbx.Items.Add(DriveCbxItem_MotionBktRemote);
+            DriveCbxItem_MotionBktRemote3sec.Content = "Motion bracket remote 3s";
+            DriveModeCbx.Items.Add(DriveCbxItem_MotionBktRemote3sec);
+            DriveCbxItem_DOFBracket.Content = "DOF bracket";
+            DriveModeCbx.Items.Add(DriveCbxItem_DOFBracket);
+            DriveCbxItem_DOFBktSelf.Content = "DOF bracket self-timer";
+            DriveModeCbx.Items.Add(DriveCbxItem_DOFBktSelf);
+            DriveCbxItem_DOFBktSelf2sec.Content = "DOF bracket self-timer 2s";
+            DriveModeCbx.Items.Add(DriveCbxItem_DOFBktSelf2sec);
+            DriveCbxItem_DOFBktRemote.Content = "DOF bracket remote";
+            DriveModeCbx.Items.Add(DriveCbxItem_DOFBktRemote);
+            DriveCbxItem_DOFBktRemote3sec.Content = "DOF bracket remote 3s";
+            DriveModeCbx.Items.Add(DriveCbxItem_DOFBktRemote3sec);
+            DriveCbxItem_MUp.Content = "Mirror up";
+            DriveModeCbx.Items.Add(DriveCbxItem_MUp);
+            DriveCbxItem_MUpSelfTimer.Content = "Mirror up self-timer";
+            DriveModeCbx.Items.Add(DriveCbxItem_MUpSelfTimer);
+            DriveCbxItem_MUpSelfTimer2sec.Content = "Mirror up self-timer 2s";
+            DriveModeCbx.Items.Add(DriveCbxItem_MUpSelfTimer2sec);
+            DriveCbxItem_MUpRemote.Content = "Mirror up remote";
+            DriveModeCbx.Items.Add(DriveCbxItem_MUpRemote);
+            DriveCbxItem_MUpRemote3sec.Content = "Mirror up remote 3s";
+            DriveModeCbx.Items.Add(DriveCbxItem_MUpRemote3sec);
+            DriveModeCbx.Items.Add(new ComboBoxItem() { Content = "Multi-exposure" });
+            DriveCbxItem_MultiExpCont.Content = "Multi-exposure continuous";
+            DriveModeCbx.Items.Add(DriveCbxItem_MultiExpCont);
+            DriveCbxItem_MultiExpSelfTimer.Content = "Multi-exposure self-timer";
+            DriveModeCbx.Items.Add(DriveCbxItem_MultiExpSelfTimer);
+            DriveCbxItem_MultiExpSelfTimer2sec.Content = "Multi-exposure self-timer 2s";
+            DriveModeCbx.Items.Add(DriveCbxItem_MultiExpSelfTimer2sec);
+            DriveCbxItem_MultiExpRemote.Content = "Multi-exposure remote";
+            DriveModeCbx.Items.Add(DriveCbxItem_MultiExpRemote);
+            DriveCbxItem_MultiExpRemote3sec.Content = "Multi-exposure remote 3s";
+            DriveModeCbx.Items.Add(DriveCbxItem_MultiExpRemote3sec);
+            DriveCbxItem_Int.Content = "Interval";
+            DriveModeCbx.Items.Add(DriveCbxItem_Int);
+            DriveCbxItem_IntMulti.Content = "Interval composite";
+            DriveModeCbx.Items.Add(DriveCbxItem_IntMulti);
+            DriveCbxItem_IntMovie.Content = "Interval movie";
+            DriveModeCbx.Items.Add(DriveCbxItem_IntMovie);
+            DriveCbxItem_StarStream.Content = "Star stream";
+            DriveModeCbx.Items.Add(DriveCbxItem_StarStream);
+
+            // White balance row
+            WrapPanel wbRow = new WrapPanel();
+            leftPanel.Children.Add(wbRow);
+            WBModeLbl.Content = "WB";
+            LSWBModeLbl.Content = "WB";
+            WBColorTempBtn.Content = "K";
+            wbRow.Children.Add(WBModeLbl);
+            wbRow.Children.Add(WBModeCbx);
+            wbRow.Children.Add(LSWBModeLbl);
+            wbRow.Children.Add(LSWBModeCbx);
+            wbRow.Children.Add(WBColorTempBtn);
+            // White balance items in nominal order; WBModeLUT maps each index to the camera's code.
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Auto" });
+            WBCbxItemMultiAWB.Content = "Multi auto";
+            WBModeCbx.Items.Add(WBCbxItemMultiAWB);
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Daylight" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Shade" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Cloudy" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent D" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent N" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent W" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent L" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Tungsten" });
+            WBCbxItemFlash.Content = "Flash";
+            WBModeCbx.Items.Add(WBCbxItemFlash);
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "CTE" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Manual 1" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Manual 2" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Manual 3" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 1" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 2" });
+            WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 3" });
+            // LS white balance items: the index is the camera's LSWBMode value.
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Auto" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Multi auto" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Daylight" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Cloudy" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Tungsten" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Manual" });
+
+            // Custom image row
+            WrapPanel ciRow = new WrapPanel();
+            leftPanel.Children.Add(ciRow);
+            CIModeLbl.Content = "Image";
+            LSCIModeLbl.Content = "Image";
+            CIDetailsBtn.Content = "Details";
+            ciRow.Children.Add(CIModeLbl);
+            ciRow.Children.Add(CIModeCbx);
+            ciRow.Children.Add(LSCIModeLbl);
+            ciRow.Children.Add(LSCIModeImg);
+            ciRow.Children.Add(CIDetailsBtn);
+            // Custom image items in nominal order; CIModeLUT maps each index to the camera's code.
+            CICbxItemAutoSelect.Content = "Auto select";
+            CIModeCbx.Items.Add(CICbxItemAutoSelect);
+            CICbxItemVivid.Content = "Bright";
+            CIModeCbx.Items.Add(CICbxItemVivid);
+            CICbxItemNatural.Content = "Natural";
+            CIModeCbx.Items.Add(CICbxItemNatural);
+            CICbxItemPortrait.Content = "Portrait";
+            CIModeCbx.Items.Add(CICbxItemPortrait);
+            CICbxItemLandscape.Content = "Landscape";
+            CIModeCbx.Items.Add(CICbxItemLandscape);
+            CICbxItemMiyabi.Content = "Vibrant";
+            CIModeCbx.Items.Add(CICbxItemMiyabi);
+            CICbxItem_Satobi.Content = "Satobi";
+            CIModeCbx.Items.Add(CICbxItem_Satobi);
+            CICbxItem_Gold.Content = "Gold";
+            CIModeCbx.Items.Add(CICbxItem_Gold);
+            CICbxItem_Harubeni.Content = "Harubeni";
+            CIModeCbx.Items.Add(CICbxItem_Harubeni);
+            CICbxItem_Katen.Content = "Katen";
+            CIModeCbx.Items.Add(CICbxItem_Katen);
+            CICbxItem_Kyusyu.Content = "Kyusyu";
+            CIModeCbx.Items.Add(CICbxItem_Kyusyu);
+            CICbxItem_Fuyuno.Content = "Fuyuno";
+            CIModeCbx.Items.Add(CICbxItem_Fuyuno);
+            CICbxItemPoptune.Content = "Radiant";
+            CIModeCbx.Items.Add(CICbxItemPoptune);
+            CICbxItemHonoka.Content = "Muted";
+            CIModeCbx.Items.Add(CICbxItemHonoka);
+            CICbxItem_Flat.Content = "Flat";
+            CIModeCbx.Items.Add(CICbxItem_Flat);
+            CICbxItemBleachBypass.Content = "Bleach bypass";
+            CIModeCbx.Items.Add(CICbxItemBleachBypass);
+            CICbxItemReversalFilm.Content = "Reversal film";
+            CIModeCbx.Items.Add(CICbxItemReversalFilm);
+            CICbxItemMonotone.Content = "Monotone";
+            CIModeCbx.Items.Add(CICbxItemMonotone);
+            CICbxItemCrossprocess.Content = "Cross processing";
+            CIModeCbx.Items.Add(CICbxItemCrossprocess);
+            CICbxItemMonochromeStandard.Content = "Monochrome standard";
+            CIModeCbx.Items.Add(CICbxItemMonochromeStandard);
+            CICbxItemMonochromeHard.Content = "Monochrome hard";
+            CIModeCbx.Items.Add(CICbxItemMonochromeHard);
+            CICbxItemMonochromeSoft.Content = "Monochrome soft";
+            CIModeCbx.Items.Add(CICbxItemMonochromeSoft);
+
+            // Card rows
+            WrapPanel sd1Row = new WrapPanel();
+            leftPanel.Children.Add(sd1Row);
+            SD1Lbl.Content = "SD1";
+            SD1FormatLbl.Content = "Format";
+            SD1MovieLbl.Content = "Movie";
+            SD1SizeLbl.Content = "Size";
+            SD1StarLbl.Content = "Quality";
+            sd1Row.Children.Add(SD1Lbl);
+            sd1Row.Children.Add(SD1Img);
+            sd1Row.Children.Add(SD1FormatLbl);
+            sd1Row.Children.Add(SD1FmtImg);
+            sd1Row.Children.Add(SD1MovieLbl);
+            sd1Row.Children.Add(SD1SizeLbl);
+            sd1Row.Children.Add(SD1SizeImg);
+            sd1Row.Children.Add(SD1StarLbl);
+            sd1Row.Children.Add(SD1StarImg);
+            sd1Row.Children.Add(SD1RemainLbl);
+            WrapPanel sd2Row = new WrapPanel();
+            leftPanel.Children.Add(sd2Row);
+            SD2Lbl.Content = "SD2";
+            InMemoryLbl.Content = "Internal";
+            SD2FormatLbl.Content = "Format";
+            SD2MovieLbl.Content = "Movie";
+            SD2SizeLbl.Content = "Size";
+            SD2StarLbl.Content = "Quality";
+            sd2Row.Children.Add(SD2Lbl);
+            sd2Row.Children.Add(SD2Img);
+            sd2Row.Children.Add(InMemoryLbl);
+            sd2Row.Children.Add(InMemoryImg);
+            sd2Row.Children.Add(SD2FormatLbl);
+            sd2Row.Children.Add(SD2FmtImg);
+            sd2Row.Children.Add(SD2MovieLbl);
+            sd2Row.Children.Add(SD2SizeLbl);
+            sd2Row.Children.Add(SD2SizeImg);
+            sd2Row.Children.Add(SD2StarLbl);
+            sd2Row.Children.Add(SD2StarImg);
+            sd2Row.Children.Add(SD2RemainLbl);
+
+            // Shutter speed row: the combo and the fixed value share one cell, as the code shows
+            // one or the other.
+            WrapPanel tvRow = new WrapPanel();
+            leftPanel.Children.Add(tvRow);
+            Grid tvCell = new Grid();
+            tvRow.Children.Add(tvCell);
+            ShutterSpeedCbx.Width = 80;
+            tvCell.Children.Add(ShutterSpeedCbx);
+            UnchangeableTv.Child = UnchangeableTvLabel;
+            tvCell.Children.Add(UnchangeableTv);
+            tvRow.Children.Add(ExpTimerDisp);
+            BulbTimerStp.Orientation = Orientation.Horizontal;
+            ExpTimerDisp.Child = BulbTimerStp;
+            TbxBulbHur.Width = 24;
+            TbxBulbMin.Width = 24;
+            TbxBulbSec.Width = 24;
+            BulbTimerStp.Children.Add(TbxBulbHur);
+            BulbTimerStp.Children.Add(TbxBulbMin);
+            BulbTimerStp.Children.Add(TbxBulbSec);
+            BulbTimerStp.Children.Add(BulbTimeUpDnStp);
+            BulbTimeUpBtn.Content = "▲";
+            BulbTimeDnBtn.Content = "▼";
+            BulbTimeUpDnStp.Children.Add(BulbTimeUpBtn);
+            BulbTimeUpDnStp.Children.Add(BulbTimeDnBtn);
+
+            // Aperture row
+            WrapPanel avRow = new WrapPanel();
+            leftPanel.Children.Add(avRow);
+            Grid avCell = new Grid();
+            avRow.Children.Add(avCell);
+            ApertureCbx.Width = 80;
+            avCell.Children.Add(ApertureCbx);
+            UnchangeableAv.Child = UnchangeableAvLabel;
+            avCell.Children.Add(UnchangeableAv);
+            ApertureKeepBtn.Content = ApertureKeepBtnImg;
+            ApertureKeepBtn.MinWidth = 24;
+            avRow.Children.Add(ApertureKeepBtn);
+
+            // Sensitivity row
+            WrapPanel svRow = new WrapPanel();
+            leftPanel.Children.Add(svRow);
+            Grid svCell = new Grid();
+            svRow.Children.Add(svCell);
+            SensitivityCbx.Width = 80;
+            svCell.Children.Add(SensitivityCbx);
+            UnchangeableSv.Child = UnchangeableSvLabel;
+            svCell.Children.Add(UnchangeableSv);
+            LsUnchangeableSv.Child = LsUnchangeableSvLabel;
+            svCell.Children.Add(LsUnchangeableSv);
+            svRow.Children.Add(ISOAutoLbl);
+
+            // Exposure compensation and bracket row
+            WrapPanel xvRow = new WrapPanel();
+            leftPanel.Children.Add(xvRow);
+            Grid xvCell = new Grid();
+            xvRow.Children.Add(xvCell);
+            ExpCmpCbx.Width = 80;
+            xvCell.Children.Add(ExpCmpCbx);
+            UnchangeableXv.Child = UnchangeableXvLabel;
+            xvCell.Children.Add(UnchangeableXv);
+            GreenBtn.Content = "Green";
+            xvRow.Children.Add(GreenBtn);
+            WrapPanel bracketRow = new WrapPanel();
+            leftPanel.Children.Add(bracketRow);
+            ExpBktLvl.Content = "Bracket";
+            bracketRow.Children.Add(ExpBktLvl);
+            bracketRow.Children.Add(ExpBracketModeCbx);
+            ExpBracketStepCbx.Width = 80;
+            bracketRow.Children.Add(ExpBracketStepCbx);
+            // Bracket order items: the index is the camera's EvBracketMode value.
+            ExpBracketModeCbx.Items.Add(new ComboBoxItem() { Content = "0 - +" });
+            ExpBracketModeCbx.Items.Add(new ComboBoxItem() { Content = "- 0 +" });
+            ExpBracketModeCbx.Items.Add(new ComboBoxItem() { Content = "+ 0 -" });
+            ExpBracketModeCbx.Items.Add(new ComboBoxItem() { Content = "0 + -" });
+
+            // Live view, AF and shutter buttons; the three shutter images share one cell.
+            WrapPanel shootRow = new WrapPanel();
+            leftPanel.Children.Add(shootRow);
+            LiveViewBtn.Content = "Live view";
+            AFBtn.Content = "AF";
+            shootRow.Children.Add(LiveViewBtn);
+            shootRow.Children.Add(AFBtn);
+            Grid shutterCell = new Grid();
+            shutterCell.Children.Add(StillShutterBtnImg);
+            shutterCell.Children.Add(MovieShutterBtnImg);
+            shutterCell.Children.Add(MovieShutterBtnOnRecordingImg);
+            ShutterBtn.Content = shutterCell;
+            ShutterBtn.MinWidth = 48;
+            ShutterBtn.MinHeight = 24;
+            shootRow.Children.Add(ShutterBtn);
+
+            // Recording file settings: each still-image box shares its cell with the movie box or
+            // label shown in its place.
+            WrapPanel fileRow = new WrapPanel();
+            leftPanel.Children.Add(fileRow);
+            Grid formatCell = new Grid();
+            fileRow.Children.Add(formatCell);
+            formatCell.Children.Add(FileFormatCbx);
+            LblMovieFileFormat.Content = "Movie";
+            formatCell.Children.Add(LblMovieFileFormat);
+            LblRAWPlusFormat.Content = "RAW+";
+            formatCell.Children.Add(LblRAWPlusFormat);
+            // File format items: the index is the camera's format code, TIFF (5) at index 3.
+            FileFormatCbx.Items.Add(new ComboBoxItem() { Content = "JPEG" });
+            StackPanel fmtRawPanel = new StackPanel();
+            fmtRawPanel.Orientation = Orientation.Horizontal;
+            fmtRawPanel.Children.Add(FmtCbiImage_RAW);
+            fmtRawPanel.Children.Add(new TextBlock() { Text = "RAW" });
+            FileFormatCbx.Items.Add(new ComboBoxItem() { Content = fmtRawPanel });
+            StackPanel fmtRawPlusPanel = new StackPanel();
+            fmtRawPlusPanel.Orientation = Orientation.Horizontal;
+            fmtRawPlusPanel.Children.Add(FmtCbiImage_RAW_PLUS);
+            fmtRawPlusPanel.Children.Add(new TextBlock() { Text = "RAW+" });
+            FileFormatCbx.Items.Add(new ComboBoxItem() { Content = fmtRawPlusPanel });
+            FmtCbi_TIFF.Content = "TIFF";
+            FileFormatCbx.Items.Add(FmtCbi_TIFF);
+            Grid sizeCell = new Grid();
+            fileRow.Children.Add(sizeCell);
+            sizeCell.Children.Add(FileImageSizeCbx);
+            sizeCell.Children.Add(MoviePixSizeCbx);
+            CbiImageSizeL.Content = "L";
+            FileImageSizeCbx.Items.Add(CbiImageSizeL);
+            CbiImageSizeM.Content = "M";
+            FileImageSizeCbx.Items.Add(CbiImageSizeM);
+            CbiImageSizeS.Content = "S";
+            FileImageSizeCbx.Items.Add(CbiImageSizeS);
+            CbiImageSizeXS.Content = "XS";
+            FileImageSizeCbx.Items.Add(CbiImageSizeXS);
+            CbiImageSize2M.Content = "2M";
+            FileImageSizeCbx.Items.Add(CbiImageSize2M);
+            CbiImageSize1M.Content = "1M";
+            FileImageSizeCbx.Items.Add(CbiImageSize1M);
+            CbiImageSizeVGA.Content = "VGA";
+            FileImageSizeCbx.Items.Add(CbiImageSizeVGA);
+            CbiPixSize4K.Content = "4K";
+            MoviePixSizeCbx.Items.Add(CbiPixSize4K);
+            CbiPixSizeFHD.Content = "FHD";
+            MoviePixSizeCbx.Items.Add(CbiPixSizeFHD);
+            Grid qualityCell = new Grid();
+            fileRow.Children.Add(qualityCell);
+            qualityCell.Children.Add(FileJpgCmpCbx);
+            qualityCell.Children.Add(MovieFrameRateCbx);
+            // JPEG quality and frame rate items follow StarImages and MovieFrameRateImages.
+            FileJpgCmpCbx.Items.Add(new ComboBoxItem() { Content = "★★★" });
+            FileJpgCmpCbx.Items.Add(new ComboBoxItem() { Content = "★★" });
+            FileJpgCmpCbx.Items.Add(new ComboBoxItem() { Content = "★" });
+            MovieFrameRateCbx.Items.Add(new ComboBoxItem() { Content = "60p" });
+            MovieFrameRateCbx.Items.Add(new ComboBoxItem() { Content = "30p" });
+            MovieFrameRateCbx.Items.Add(new ComboBoxItem() { Content = "24p" });
+            Grid slotCell = new Grid();
+            fileRow.Children.Add(slotCell);
+            slotCell.Children.Add(SlotSettingCbx);
+            slotCell.Children.Add(MovieSlotSettingCbx);
+            // Slot items: 0 sequential, 1 save to both, 2 separate (RAW and JPEG apart).
+            StackPanel slotSequentialPanel = new StackPanel();
+            slotSequentialPanel.Orientation = Orientation.Horizontal;
+            slotSequentialPanel.Children.Add(SlotSequentialCbiImg);
+            slotSequentialPanel.Children.Add(new TextBlock() { Text = "Sequential" });
+            SlotSequentialCbi.Content = slotSequentialPanel;
+            SlotSettingCbx.Items.Add(SlotSequentialCbi);
+            SlotSettingCbx.Items.Add(new ComboBoxItem() { Content = "Save to both" });
+            SlotSeparateCbi.Content = "Separate";
+            SlotSettingCbx.Items.Add(SlotSeparateCbi);
+            StackPanel movieSlot1Panel = new StackPanel();
+            movieSlot1Panel.Orientation = Orientation.Horizontal;
+            movieSlot1Panel.Children.Add(image);
+            movieSlot1Panel.Children.Add(new TextBlock() { Text = "SD1" });
+            MovieSlot1Cbi.Content = movieSlot1Panel;
+            MovieSlotSettingCbx.Items.Add(MovieSlot1Cbi);
+            MovieSlot2Cbi.Content = "SD2";
+            MovieSlotSettingCbx.Items.Add(MovieSlot2Cbi);
+
+            // Card writing choice
+            leftPanel.Children.Add(GrdCardWriteMode);
+            GrdCardWriteMode.ColumnDefinitions.Add(new ColumnDefinition());
+            GrdCardWriteMode.ColumnDefinitions.Add(new ColumnDefinition());
+            SD1WritingModeChk.Content = "SD1";
+            GrdCardWriteMode.Children.Add(SD1WritingModeChk);
+            StackPanel sd2WritingModePanel = new StackPanel();
+            sd2WritingModePanel.Orientation = Orientation.Horizontal;
+            sd2WritingModePanel.Children.Add(SD2WMChkLblImg);
+            sd2WritingModePanel.Children.Add(new TextBlock() { Text = "SD2" });
+            SD2WritingModeChk.Content = sd2WritingModePanel;
+            Grid.SetColumn(SD2WritingModeChk, 1);
+            GrdCardWriteMode.Children.Add(SD2WritingModeChk);
+
+            // Formats transferred to the computer; the movie box is shown in place of the still one.
+            Grid transferCell = new Grid();
+            leftPanel.Children.Add(transferCell);
+            GbxTransferFormat.Header = "Transfer";
+            transferCell.Children.Add(GbxTransferFormat);
+            StackPanel transferPanel = new StackPanel();
+            transferPanel.Orientation = Orientation.Horizontal;
+            GbxTransferFormat.Content = transferPanel;
+            RawAcquisitionSw.Content = "RAW";
+            JpegAcquisitionSw.Content = "JPEG";
+            TiffAcquisitionSw.Content = "TIFF";
+            transferPanel.Children.Add(RawAcquisitionSw);
+            transferPanel.Children.Add(JpegAcquisitionSw);
+            transferPanel.Children.Add(TiffAcquisitionSw);
+            GbxMovieTransferFormat.Header = "Transfer";
+            transferCell.Children.Add(GbxMovieTransferFormat);
+            MovieAcquisitionSw.Content = "Movie";
+            GbxMovieTransferFormat.Content = MovieAcquisitionSw;
+
+            // Message box
+            MsgTbSv.Width = Defines.DefaultMsgTbWidth;
+            MsgTbSv.Height = 80;
+            MsgTbSv.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+            MessageTextBlock.TextWrapping = TextWrapping.Wrap;
+            MsgTbSv.Content = MessageTextBlock;
+            leftPanel.Children.Add(MsgTbSv);
+
+            // Window and program buttons
+            WrapPanel buttonRow = new WrapPanel();
+            leftPanel.Children.Add(buttonRow);
+            ResizeBtn.Content = ResizeBtnImg;
+            ResizeBtn.MinWidth = 24;
+            OptionBtn.Content = "Options";
+            VersionBtn.Content = "Version";
+            CamShutDwnBtn.Content = "Shut down";
+            ExitBtn.Content = "Exit";
+            buttonRow.Children.Add(ResizeBtn);
+            buttonRow.Children.Add(OptionBtn);
+            buttonRow.Children.Add(VersionBtn);
+            buttonRow.Children.Add(CamShutDwnBtn);
+            buttonRow.Children.Add(ExitBtn);
+
+            // Live view canvas: the image, the grid, the AF frame and the post view on top.
+            LVCanvas.Width = Defines.DefaultLVCanvasWidth;
+            LVCanvas.Height = Defines.DefaultLVCanvasHeight;
+            rightPanel.Children.Add(LVCanvas);
+            LiveViewImg.Width = Defines.DefaultLVCanvasWidth;
+            LiveViewImg.Height = Defines.DefaultLVCanvasHeight;
+            LVCanvas.Children.Add(LiveViewImg);
+            LVGrid.Width = Defines.DefaultLVCanvasWidth;
+            LVGrid.Height = Defines.DefaultLVCanvasHeight;
+            LVCanvas.Children.Add(LVGrid);
+            AFAreaBdr.Width = Defines.LvAfAreaWidth;
+            AFAreaBdr.Height = Defines.LvAfAreaHeight;
+            AFAreaRectangle.BorderThickness = new Thickness(2);
+            AFAreaBdr.Child = AFAreaRectangle;
+            LVCanvas.Children.Add(AFAreaBdr);
+            PostViewPanel.Width = Defines.DefaultPostViewPanelWidth;
+            PostViewPanel.Height = Defines.DefaultPostViewPanelHeight;
+            PostViewImg.Width = Defines.DefaultPostViewPanelWidth;
+            PostViewImg.Height = Defines.DefaultPostViewPanelHeight;
+            PostViewPanel.Children.Add(PostViewImg);
+            LVCanvas.Children.Add(PostViewPanel);
+
+            // Live view tabs
+            rightPanel.Children.Add(LvControlTab);
+            LvSettingTi.Header = "Live view";
+            LvControlTab.Items.Add(LvSettingTi);
+            LVSpecialFunctionTi.Header = "Functions";
+            LvControlTab.Items.Add(LVSpecialFunctionTi);
+            CompositionAdjTi.Header = "Composition";
+            LvControlTab.Items.Add(CompositionAdjTi);
+            LS_Setting.Header = "Settings";
+            LvControlTab.Items.Add(LS_Setting);
+
+            // Live view tab: click action, zoom, focus fine tune, focus assist
+            WrapPanel lvSettingPanel = new WrapPanel();
+            LvSettingTi.Content = lvSettingPanel;
+            LvAfSwPanel.Orientation = Orientation.Horizontal;
+            lvSettingPanel.Children.Add(LvAfSwPanel);
+            LVClickActionLabel.Content = "Click";
+            LvAfSwPanel.Children.Add(LVClickActionLabel);
+            LvAfSwPanel.Children.Add(TouchAFSwitchCbx);
+            // Touch AF items: 0 focuses on a click, any later index also releases the shutter.
+            TouchAFSwitchCbx.Items.Add(new ComboBoxItem() { Content = "AF" });
+            TouchAFSwitchCbx.Items.Add(new ComboBoxItem() { Content = "AF + release" });
+            LvZoomPanel.Orientation = Orientation.Horizontal;
+            lvSettingPanel.Children.Add(LvZoomPanel);
+            LVZoomSwitchBtn.Content = "Zoom";
+            LvZoomPanel.Children.Add(LVZoomSwitchBtn);
+            LvZoomPanel.Children.Add(LvZoomMagnificationCbx);
+            // Zoom items are read by their text ("2x" gives 2); one is selected from the start,
+            // as connecting reads the selected item.
+            Lvx2xCbi.Content = "2x";
+            LvZoomMagnificationCbx.Items.Add(Lvx2xCbi);
+            Lvz10xCbi.Content = "10x";
+            LvZoomMagnificationCbx.Items.Add(Lvz10xCbi);
+            Lvz12xCbi.Content = "12x";
+            LvZoomMagnificationCbx.Items.Add(Lvz12xCbi);
+            Lvz16xCbi.Content = "16x";
+            LvZoomMagnificationCbx.Items.Add(Lvz16xCbi);
+            LvZoomMagnificationCbx.SelectedIndex = 0;
+            FocusFineTunePanel.Orientation = Orientation.Horizontal;
+            lvSettingPanel.Children.Add(FocusFineTunePanel);
+            FocusDriveNearBtn.Content = "Near";
+            FocusDriveFarBtn.Content = "Far";
+            FocusFineTunePanel.Children.Add(FocusDriveNearBtn);
+            FocusFineTunePanel.Children.Add(FocusDriveFarBtn);
+            CamFocusAssistPanel.Orientation = Orientation.Horizontal;
+            lvSettingPanel.Children.Add(CamFocusAssistPanel);
+            CamFocusAssistPanel.Children.Add(CamFocusAssistSettingCbx);
+            // Focus peaking items: the index is the camera's FocusPeakingMode value.
+            CamFocusAssistSettingCbx.Items.Add(new ComboBoxItem() { Content = "Peaking off" });
+            CamFocusAssistSettingCbx.Items.Add(new ComboBoxItem() { Content = "Enhance" });
+            CamFocusAssistExtractCbi.Content = "Extract";
+            CamFocusAssistSettingCbx.Items.Add(CamFocusAssistExtractCbi);
+
+            // Functions tab: live view rotation, items in LvRotationKind order
+            LvRotationSettingPanel.Orientation = Orientation.Horizontal;
+            LVSpecialFunctionTi.Content = LvRotationSettingPanel;
+            LVRotationSettingLabel.Content = "Rotation";
+            LvRotationSettingPanel.Children.Add(LVRotationSettingLabel);
+            LvRotationSettingPanel.Children.Add(LvRotationSettingCbx);
+            LvRotationSettingCbx.Items.Add(new ComboBoxItem() { Content = "Camera" });
+            LvRotationSettingCbx.Items.Add(new ComboBoxItem() { Content = "Landscape" });
+            LvRotationSettingCbx.Items.Add(new ComboBoxItem() { Content = "Landscape 180°" });
+            LvRotationSettingCbx.Items.Add(new ComboBoxItem() { Content = "Portrait" });
+            LvRotationSettingCbx.Items.Add(new ComboBoxItem() { Content = "Portrait 180°" });
+
+            // Composition tab
+            CompositionAdjGrpBx.Header = "Composition adjustment";
+            CompositionAdjTi.Content = CompositionAdjGrpBx;
+            StackPanel compositionPanel = new StackPanel();
+            CompositionAdjGrpBx.Content = compositionPanel;
+            CompositionCtrlChk.Content = "On";
+            compositionPanel.Children.Add(CompositionCtrlChk);
+            WrapPanel compositionValueRow = new WrapPanel();
+            compositionPanel.Children.Add(compositionValueRow);
+            compositionValueRow.Children.Add(AdjustGuideXImg);
+            compositionValueRow.Children.Add(CompositionAdjustX);
+            compositionValueRow.Children.Add(AdjustGuideYImg);
+            compositionValueRow.Children.Add(CompositionAdjustY);
+            compositionValueRow.Children.Add(AdjustGuideRImg);
+            compositionValueRow.Children.Add(CompositionAdjustR);
+            WrapPanel compositionButtonRow = new WrapPanel();
+            compositionPanel.Children.Add(compositionButtonRow);
+            CompositionAdjUpBtn.Content = "▲";
+            CompositionAdjLeftBtn.Content = "◀";
+            CompositionAdjDownBtn.Content = "▼";
+            CompositionAdjRightBtn.Content = "▶";
+            CompositionAdjResetBtn.Content = "Reset";
+            CompositionAdjRPlusBtn.Content = "R+";
+            CompositionAdjRMinusBtn.Content = "R-";
+            compositionButtonRow.Children.Add(CompositionAdjUpBtn);
+            compositionButtonRow.Children.Add(CompositionAdjLeftBtn);
+            compositionButtonRow.Children.Add(CompositionAdjDownBtn);
+            compositionButtonRow.Children.Add(CompositionAdjRightBtn);
+            compositionButtonRow.Children.Add(CompositionAdjResetBtn);
+            compositionButtonRow.Children.Add(CompositionAdjRPlusBtn);
+            compositionButtonRow.Children.Add(CompositionAdjRMinusBtn);
+
+            // LS settings tab: zoom, focus setting, focus fine tune, live view zoom
+            WrapPanel lsSettingPanel = new WrapPanel();
+            LS_Setting.Content = lsSettingPanel;
+            ZoomGrpBx.Header = "Zoom";
+            lsSettingPanel.Children.Add(ZoomGrpBx);
+            ZoomPanel.Orientation = Orientation.Horizontal;
+            ZoomGrpBx.Content = ZoomPanel;
+            ZoomSlider.Width = 120;
+            ZoomPanel.Children.Add(ZoomSlider);
+            FocalLengthCbx.Width = 80;
+            FocalLengthCbx.SetBinding(ComboBox.ItemsSourceProperty, new Binding());
+            ZoomPanel.Children.Add(FocalLengthCbx);
+            LSFocusSettingPanel.Orientation = Orientation.Horizontal;
+            lsSettingPanel.Children.Add(LSFocusSettingPanel);
+            LSFocusSettingLabel.Content = "Focus";
+            LSFocusSettingPanel.Children.Add(LSFocusSettingLabel);
+            LSFocusSettingPanel.Children.Add(LSFocusSettingCbx);
+            // LS focus items: the index is the camera's LSFocusModeIndex (LSFocusModeVal order).
+            LSFocusSettingCbx.Items.Add(new ComboBoxItem() { Content = "AF" });
+            CbiMacro.Content = "Macro";
+            LSFocusSettingCbx.Items.Add(CbiMacro);
+            CbiMacro1cm.Content = "1cm macro";
+            LSFocusSettingCbx.Items.Add(CbiMacro1cm);
+            CbiPanFocus.Content = "Pan focus";
+            LSFocusSettingCbx.Items.Add(CbiPanFocus);
+            LSFocusSettingCbx.Items.Add(new ComboBoxItem() { Content = "Infinity" });
+            LSFocusSettingCbx.Items.Add(new ComboBoxItem() { Content = "MF" });
+            CbiFixed.Content = "Fixed";
+            LSFocusSettingCbx.Items.Add(CbiFixed);
+            LSFocusFineTunePanel.Orientation = Orientation.Horizontal;
+            lsSettingPanel.Children.Add(LSFocusFineTunePanel);
+            LSFocusDriveNearBtn.Content = "Near";
+            LSFocusDriveFarBtn.Content = "Far";
+            LSFocusFineTunePanel.Children.Add(LSFocusDriveNearBtn);
+            LSFocusFineTunePanel.Children.Add(LSFocusDriveFarBtn);
+            LsLvZoomPanel.Orientation = Orientation.Horizontal;
+            lsSettingPanel.Children.Add(LsLvZoomPanel);
+            LsLVZoomSwitchBtn.Content = "Zoom";
+            LsLvZoomPanel.Children.Add(LsLVZoomSwitchBtn);
+            LsLvZoomPanel.Children.Add(LsLvZoomMagnificationCbx);
+            // LS zoom items are read by their text ("4x" gives 4).
+            LsLvZoomMagnificationCbx.Items.Add(new ComboBoxItem() { Content = "2x" });
+            LsLvZoomMagnificationCbx.Items.Add(new ComboBoxItem() { Content = "4x" });
+
+            // Save folder and transferred file rows
+            WrapPanel saveFolderRow = new WrapPanel();
+            rightPanel.Children.Add(saveFolderRow);
+            SaveFolderLbl.Content = "Save to";
+            SaveFolderTbx.Width = 400;
+            SaveFolderBtn.Content = "Browse";
+            saveFolderRow.Children.Add(SaveFolderLbl);
+            saveFolderRow.Children.Add(SaveFolderTbx);
+            saveFolderRow.Children.Add(SaveFolderBtn);
+            WrapPanel fileNameRow = new WrapPanel();
+            rightPanel.Children.Add(fileNameRow);
+            FileNameLbl.Content = "File";
+            fileNameRow.Children.Add(FileNameLbl);
+            fileNameRow.Children.Add(FileNameInTransfer);
+            fileNameRow.Children.Add(FileTransferringImg);
+
             MainWindow01.Closing += MainWindow01_Closing;
             MainWindow01.MouseLeftButtonDown += MainWindow01_MouseLeftButtonDown;
             MainWindow01.Loaded += MainWindow01_Loaded;
