@@ -630,14 +630,25 @@ namespace RemoteAssistant
             WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 1" });
             WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 2" });
             WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 3" });
-            // LS white balance items: the index is the camera's LSWBMode value.
+            // LS white balance items: the index is the camera's white balance code (WhiteBalanceMode).
             LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Auto" });
-            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Multi auto" });
             LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Daylight" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Shade" });
             LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Cloudy" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent D" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent N" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent W" });
             LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Tungsten" });
-            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent" });
-            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Manual" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Flash" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Manual 1" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Manual 2" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Manual 3" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 1" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 2" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Color temperature 3" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Fluorescent L" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "CTE" });
+            LSWBModeCbx.Items.Add(new ComboBoxItem() { Content = "Multi auto" });
 
             // Custom image row
             WrapPanel ciRow = new WrapPanel();
@@ -985,8 +996,15 @@ namespace RemoteAssistant
             PostViewPanel.Children.Add(PostViewImg);
             LVCanvas.Children.Add(PostViewPanel);
 
+            // Under the canvas the tabs and the folder rows keep to the left, leaving room on the
+            // right for the post view, which RotateLvPanel places below the live view.
+            StackPanel lowerPanel = new StackPanel();
+            lowerPanel.Width = 280;
+            lowerPanel.HorizontalAlignment = HorizontalAlignment.Left;
+            rightPanel.Children.Add(lowerPanel);
+
             // Live view tabs
-            rightPanel.Children.Add(LvControlTab);
+            lowerPanel.Children.Add(LvControlTab);
             LvSettingTi.Header = "Live view";
             LvControlTab.Items.Add(LvSettingTi);
             LVSpecialFunctionTi.Header = "Functions";
@@ -1128,15 +1146,15 @@ namespace RemoteAssistant
 
             // Save folder and transferred file rows
             WrapPanel saveFolderRow = new WrapPanel();
-            rightPanel.Children.Add(saveFolderRow);
+            lowerPanel.Children.Add(saveFolderRow);
             SaveFolderLbl.Content = "Save to";
-            SaveFolderTbx.Width = 400;
+            SaveFolderTbx.Width = 150;
             SaveFolderBtn.Content = "Browse";
             saveFolderRow.Children.Add(SaveFolderLbl);
             saveFolderRow.Children.Add(SaveFolderTbx);
             saveFolderRow.Children.Add(SaveFolderBtn);
             WrapPanel fileNameRow = new WrapPanel();
-            rightPanel.Children.Add(fileNameRow);
+            lowerPanel.Children.Add(fileNameRow);
             FileNameLbl.Content = "File";
             fileNameRow.Children.Add(FileNameLbl);
             fileNameRow.Children.Add(FileNameInTransfer);
