@@ -77,22 +77,10 @@ namespace RemoteAssistant
 
         private void TbxColorTempValue_KeyDown(object sender, KeyEventArgs e)
         {
+            // Only the Return key commits the text.
             if (e.Key == Key.Return)
             {
-                // Only the Return key commits the text.
-                double colorTemp;
-
-                if (double.TryParse(TbxColorTempValue.Text, out colorTemp))
-                {
-                    if (colorTemp > 10000) colorTemp = 10000;
-                    if (colorTemp < 2500) colorTemp = 2500;
-                }
-                else
-                {
-                    colorTemp = ColorTempSlider.Value;
-                }
-
-                ColorTempSlider.Value = colorTemp;
+                TbxColorTempValue_LostFocus(sender, e);
             }
         }
 
