@@ -1160,6 +1160,23 @@ namespace RemoteAssistant
             fileNameRow.Children.Add(FileNameInTransfer);
             fileNameRow.Children.Add(FileTransferringImg);
 
+            // Until a camera connects, the controls that share a cell with a still-image control
+            // start hidden, as DisconnectDevice leaves them.
+            MoviePixSizeCbx.Visibility = Visibility.Hidden;
+            MovieFrameRateCbx.Visibility = Visibility.Hidden;
+            MovieSlotSettingCbx.Visibility = Visibility.Hidden;
+            LblMovieFileFormat.Visibility = Visibility.Hidden;
+            LblRAWPlusFormat.Visibility = Visibility.Hidden;
+            GbxMovieTransferFormat.Visibility = Visibility.Hidden;
+            MovieShutterBtnImg.Visibility = Visibility.Hidden;
+            MovieShutterBtnOnRecordingImg.Visibility = Visibility.Hidden;
+            ExpTimerDisp.Visibility = Visibility.Hidden;
+            UnchangeableTv.Visibility = Visibility.Hidden;
+            UnchangeableAv.Visibility = Visibility.Hidden;
+            UnchangeableSv.Visibility = Visibility.Hidden;
+            UnchangeableXv.Visibility = Visibility.Hidden;
+            LsUnchangeableSv.Visibility = Visibility.Hidden;
+
             MainWindow01.Closing += MainWindow01_Closing;
             MainWindow01.MouseLeftButtonDown += MainWindow01_MouseLeftButtonDown;
             MainWindow01.Loaded += MainWindow01_Loaded;

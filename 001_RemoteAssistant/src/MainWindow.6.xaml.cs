@@ -234,7 +234,7 @@ namespace RemoteAssistant
                             // A hidden recording image marks the start of a recording. The timer
                             // and the counter are initialised only on that transition, not on
                             // every notification during recording.
-                            if (MovieShutterBtnOnRecordingImg.Visibility == Visibility.Hidden)
+                            if (MovieShutterBtnOnRecordingImg.Visibility != Visibility.Visible)
                             {
                                 // The timer is armed to fire every second after a one-second
                                 // delay. The counter starts at 1, so the first label shows
@@ -1185,7 +1185,7 @@ namespace RemoteAssistant
                         //画像設定1
                         if (!_IsFileFormatChanging)
                         {
-                            FileFormatCbx.SelectedIndex = _mtpDevice.CamWritingFileFormat;
+                            FileFormatCbx.SelectedIndex = (_mtpDevice.CamWritingFileFormat == 5) ? 3 : _mtpDevice.CamWritingFileFormat;
                         }
                         if (!_IsFileImageSizeChanging)
                         {

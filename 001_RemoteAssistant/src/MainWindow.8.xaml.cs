@@ -1212,7 +1212,7 @@ namespace RemoteAssistant
 			}
 			if (fix != this._mtpDevice.CamWritingFileFormat)
 			{
-				this._mtpDevice.CamWritingFileFormat = FileFormatCbx.SelectedIndex;
+				this._mtpDevice.CamWritingFileFormat = fix;
 			}
 			this._IsFileFormatChanging = false;
 			ShutterBtn.Focus();
