@@ -325,10 +325,13 @@ namespace RemoteAssistant.MtpDeviceUtility
             timer = null;
             if (t != null)
             {
-                using (ManualResetEvent done = new ManualResetEvent(false))
+                // A callback still running after the wait sets the event later, so it is disposed
+                // only once it was set.
+                ManualResetEvent done = new ManualResetEvent(false);
+                t.Dispose(done);
+                if (done.WaitOne(1000))
                 {
-                    t.Dispose(done);
-                    done.WaitOne(1000);
+                    done.Dispose();
                 }
             }
         }
@@ -853,9 +856,10 @@ namespace RemoteAssistant.MtpDeviceUtility
             }
             set
             {
-                if (value >= 0 && value < _tvValues.Count)
+                List<uint[]> values = _tvValues;
+                if (value >= 0 && value < values.Count)
                 {
-                    SetProp(MtpDevPropCode.ShutterSpeed, U32(_tvValues[value][0], _tvValues[value][1]));
+                    SetProp(MtpDevPropCode.ShutterSpeed, U32(values[value][0], values[value][1]));
                 }
             }
         }
@@ -869,9 +873,10 @@ namespace RemoteAssistant.MtpDeviceUtility
             }
             set
             {
-                if (value >= 0 && value < _avValues.Count)
+                List<uint> values = _avValues;
+                if (value >= 0 && value < values.Count)
                 {
-                    SetProp(MtpDevPropCode.FNumber, U16((ushort)(_avValues[value] * 10)));
+                    SetProp(MtpDevPropCode.FNumber, U16((ushort)(values[value] * 10)));
                 }
             }
         }
@@ -885,9 +890,10 @@ namespace RemoteAssistant.MtpDeviceUtility
             }
             set
             {
-                if (value >= 0 && value < _svValues.Count)
+                List<uint> values = _svValues;
+                if (value >= 0 && value < values.Count)
                 {
-                    SetProp(MtpDevPropCode.ExposureIndexEx, U32(_svValues[value]));
+                    SetProp(MtpDevPropCode.ExposureIndexEx, U32(values[value]));
                 }
             }
         }
@@ -902,10 +908,11 @@ namespace RemoteAssistant.MtpDeviceUtility
             }
             set
             {
-                if (value >= 0 && value < _xvValues.Count)
+                List<int> values = _xvValues;
+                if (value >= 0 && value < values.Count)
                 {
                     // In 1/1000 EV.
-                    short bias = (short)Math.Round(_xvValues[value] * 1000.0 / _evSteps);
+                    short bias = (short)Math.Round(values[value] * 1000.0 / _evSteps);
                     SetProp(MtpDevPropCode.ExposureBiasCompensation, BitConverter.GetBytes(bias));
                 }
             }
@@ -921,9 +928,10 @@ namespace RemoteAssistant.MtpDeviceUtility
             }
             set
             {
-                if (value < _bktValues.Count)
+                List<int> values = _bktValues;
+                if (value < values.Count)
                 {
-                    SetProp(MtpDevPropCode.ExposureBrackettingStep, U32((uint)_bktValues[value], (uint)_evSteps));
+                    SetProp(MtpDevPropCode.ExposureBrackettingStep, U32((uint)values[value], (uint)_evSteps));
                 }
             }
         }
@@ -938,9 +946,10 @@ namespace RemoteAssistant.MtpDeviceUtility
             }
             set
             {
-                if (value >= 0 && value < _flValues.Count)
+                List<uint> values = _flValues;
+                if (value >= 0 && value < values.Count)
                 {
-                    SetProp(MtpDevPropCode.FocalLength, U32(_flValues[value]));
+                    SetProp(MtpDevPropCode.FocalLength, U32(values[value]));
                 }
             }
         }
@@ -950,10 +959,10 @@ namespace RemoteAssistant.MtpDeviceUtility
         {
             set
             {
-                if (value >= 0 && value < _avValues.Count
-                    && SetProp(MtpDevPropCode.FNumber, U16((ushort)(_avValues[value] * 10))))
+                List<uint> values = _avValues;
+                if (value >= 0 && value < values.Count)
                 {
-                    SetByOp(MtpOpCode.SetFlagToKeepAperturePosition, 1);
+                    SetByOp(MtpOpCode.SetFlagToKeepAperturePosition, 1, values[value] * 10);
                 }
             }
         }
@@ -1212,17 +1221,9 @@ namespace RemoteAssistant.MtpDeviceUtility
             set { SetByOp(MtpOpCode.FocusControlNew, unchecked((uint)value)); }
         }
 
-        private bool _compositionAdjustmentSw;
         public bool CompositionAdjustmentSw
         {
-            get { return _compositionAdjustmentSw; }
-            set
-            {
-                if (SetProp(MtpDevPropCode.CompositionAdjustment, new byte[] { (byte)(value ? 1 : 0) }))
-                {
-                    _compositionAdjustmentSw = value;
-                }
-            }
+            set { SetProp(MtpDevPropCode.CompositionAdjustment, new byte[] { (byte)(value ? 1 : 0) }); }
         }
 
         private bool _apertureKeepSw;
@@ -1238,30 +1239,14 @@ namespace RemoteAssistant.MtpDeviceUtility
             }
         }
 
-        private bool _previewSw;
         public bool PreviewSw
         {
-            get { return _previewSw; }
-            set
-            {
-                if (SetByOp(MtpOpCode.InvokeCameraTask, CameraTaskPreview, (uint)(value ? 1 : 0)))
-                {
-                    _previewSw = value;
-                }
-            }
+            set { SetByOp(MtpOpCode.InvokeCameraTask, CameraTaskPreview, (uint)(value ? 1 : 0)); }
         }
 
-        private bool _camMessageFlag;
         public bool CamMessageFlag
         {
-            get { return _camMessageFlag; }
-            set
-            {
-                if (SetByOp(MtpOpCode.SetWarningMessageFlag, (uint)(value ? 1 : 0)))
-                {
-                    _camMessageFlag = value;
-                }
-            }
+            set { SetByOp(MtpOpCode.SetWarningMessageFlag, (uint)(value ? 1 : 0)); }
         }
 
         #endregion
@@ -1514,6 +1499,11 @@ namespace RemoteAssistant.MtpDeviceUtility
         // Reads the object's data in blocks: handle, offset and size per block.
         private bool ReadObjectData(MtpObject obj)
         {
+            // The content is held in a MemoryStream, which holds at most int.MaxValue bytes.
+            if (obj.ObjectCompressedSize > int.MaxValue)
+            {
+                return false;
+            }
             MemoryStream stream = new MemoryStream((int)obj.ObjectCompressedSize);
             obj.Stream = stream;
             uint offset = 0;

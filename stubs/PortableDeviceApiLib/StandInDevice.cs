@@ -58,6 +58,7 @@ namespace PortableDeviceApiLib
             Responses = new Dictionary<ushort, ushort>();
             ResponseParams = new Dictionary<ushort, uint[]>();
             Objects = new Dictionary<uint, StandInObject>();
+            Operations = new List<ushort>();
         }
 
         public string DeviceID { get; private set; }
@@ -69,6 +70,8 @@ namespace PortableDeviceApiLib
         public Dictionary<ushort, uint[]> ResponseParams { get; private set; }
         public byte[] LiveViewFrame { get; set; }
         public Dictionary<uint, StandInObject> Objects { get; private set; }
+        // The other operations it takes (and only records); any operation not here is not supported.
+        public List<ushort> Operations { get; private set; }
         public bool IsSessionOpen { get; private set; }
 
         public void Attach()
@@ -192,7 +195,7 @@ namespace PortableDeviceApiLib
                         }
                         break;
                     default:
-                        return Ok;
+                        return Operations.Contains(opCode) ? Ok : OperationNotSupported;
                 }
                 switch (opCode)
                 {

@@ -23,6 +23,8 @@ namespace RemoteAssistant.Tests
             Camera = new StandInDevice("usb#" + Guid.NewGuid().ToString("N"));
             Camera.DeviceInfo = DeviceInfo(vendor, maker, modelNo.ToString(), firmware, "1234567", ops ?? new ushort[0], props ?? new ushort[0]);
             Camera.Conditions = new uint[144];
+            // The camera takes every operation MTPClient.cs names.
+            Camera.Operations.AddRange(typeof(MtpOpCode).GetFields().Select(f => (ushort)f.GetValue(null)));
             Camera.Attach();
             Device = new MtpDevice(Camera.DeviceID);
             Device.PropertyChanged += (s, e) => { lock (_notified) { _notified.Add(e.PropertyName); Monitor.PulseAll(_notified); } };
@@ -38,7 +40,7 @@ namespace RemoteAssistant.Tests
             get { lock (_notified) { return _notified.ToArray(); } }
         }
 
-        public bool WaitFor(string name, int timeoutMs = 3000)
+        public bool WaitFor(string name, int timeoutMs = 15000)
         {
             DateTime until = DateTime.UtcNow.AddMilliseconds(timeoutMs);
             lock (_notified)

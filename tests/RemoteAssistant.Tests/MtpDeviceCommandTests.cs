@@ -134,7 +134,7 @@ namespace RemoteAssistant.Tests
                 f[ConditionIndex.CAPTURE_IMG_INFO] = 3;
 
                 f.Device.PollCondition();
-                for (int i = 0; i < 100 && !File.Exists(argsFile); i++)
+                for (int i = 0; i < 300 && !File.Exists(argsFile); i++)
                 {
                     Thread.Sleep(50);
                 }

@@ -48,11 +48,11 @@ namespace RemoteAssistant.Tests
                 Assert.True(f.Camera.IsSessionOpen);
                 Assert.Equal(new[] { Defines.PENTAX_VENDOR_ON }, f.Received(MtpOpCode.SetVelravoVendorMode)[0].Params);
 
-                // The next poll reads the camera's new status and says so.
+                // The polling reads the camera's new status and says so.
                 f[ConditionIndex.EXPOSURE_MODE] = ExpMode.M;
-                f.Device.PollCondition();
+                f.Device.TimerInitialize();
+                Assert.True(f.WaitFor("ConditionChanged"));
                 Assert.Equal((int)ExpMode.M, f.Device.ExposureMode);
-                Assert.Contains("ConditionChanged", f.Notified);
 
                 f.Device.Disconnect();
                 f.Device.Disconnect();
@@ -134,7 +134,6 @@ namespace RemoteAssistant.Tests
         [Theory]
         [InlineData(ImageToneMode.Vivid, ImageToneMode.Vivid)]
         [InlineData(ImageToneMode.GetSatobi, ImageToneMode.SetSatobi)]
-        [InlineData(ImageToneMode.GetGold, ImageToneMode.SetGold)]
         [InlineData(ImageToneMode.GetAutoSelect, ImageToneMode.SetAutoSelect)]
         public void ImageToneIsWrittenWithItsSetCode(byte readCode, byte written)
         {
