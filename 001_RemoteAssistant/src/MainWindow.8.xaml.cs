@@ -1249,39 +1249,18 @@ namespace RemoteAssistant
 		/// <param name="mode"> ImgSizeCbxMode (SLR, LS_Norm, LS_Cals)</param>
 		private void ImageSizeCbiSetting(int mode)
 		{
-			switch (mode)
-			{
-				case ImgSizeCbxMode.LS_Norm:
-					CbiImageSizeL.Visibility = Visibility.Visible;
-					CbiImageSizeM.Visibility = Visibility.Visible;
-					CbiImageSizeS.Visibility = Visibility.Visible;
-					CbiImageSizeXS.Visibility = Visibility.Visible;
-					CbiImageSize2M.Visibility = Visibility.Visible;
-					CbiImageSize1M.Visibility = Visibility.Visible;
-					CbiImageSizeVGA.Visibility = Visibility.Visible;
-					break;
-				case ImgSizeCbxMode.LS_Cals:
-					// CALSモードは小さいサイズのみ
-					CbiImageSizeL.Visibility = Visibility.Collapsed;
-					CbiImageSizeM.Visibility = Visibility.Collapsed;
-					CbiImageSizeS.Visibility = Visibility.Collapsed;
-					CbiImageSizeXS.Visibility = Visibility.Collapsed;
-					CbiImageSize2M.Visibility = Visibility.Visible;
-					CbiImageSize1M.Visibility = Visibility.Visible;
-					CbiImageSizeVGA.Visibility = Visibility.Visible;
-					break;
-				case ImgSizeCbxMode.SLR:
-				default:
-					CbiImageSizeL.Visibility = Visibility.Visible;
-					CbiImageSizeM.Visibility = Visibility.Visible;
-					CbiImageSizeS.Visibility = Visibility.Visible;
-					CbiImageSizeXS.Visibility = Visibility.Visible;
-					CbiImageSize2M.Visibility = Visibility.Collapsed;
-					CbiImageSize1M.Visibility = Visibility.Collapsed;
-					CbiImageSizeVGA.Visibility = Visibility.Collapsed;
-					break;
-			}
+			// SLR: L/M/S/XS, LS通常: 全サイズ, CALSモード: 小さいサイズ(2M/1M/VGA)のみ
+			Visibility large = (mode == ImgSizeCbxMode.LS_Cals) ? Visibility.Collapsed : Visibility.Visible;
+			Visibility small = (mode == ImgSizeCbxMode.SLR) ? Visibility.Collapsed : Visibility.Visible;
+			CbiImageSizeL.Visibility = large;
+			CbiImageSizeM.Visibility = large;
+			CbiImageSizeS.Visibility = large;
+			CbiImageSizeXS.Visibility = large;
+			CbiImageSize2M.Visibility = small;
+			CbiImageSize1M.Visibility = small;
+			CbiImageSizeVGA.Visibility = small;
 		}
+
 
 		private void MoviePixSizeCbx_DropDownOpened(object sender, EventArgs e)
 		{

@@ -98,7 +98,6 @@ namespace RemoteAssistant.MtpDeviceUtility
         private Timer _conditionTimer;
         private Timer _lvTimer;
         private bool _pcLiveView;
-        private bool _transferring;
         private string _listKey;
         private uint _lastSlotWritingMode;
         private uint _lastRolling;
@@ -360,6 +359,7 @@ namespace RemoteAssistant.MtpDeviceUtility
             bool listChanged;
             bool rotated = false;
             uint candidate = 0;
+            bool transfer;
             lock (_sync)
             {
                 if (_device == null || ReadConditions() != MtpResCode.Ok)
@@ -379,11 +379,8 @@ namespace RemoteAssistant.MtpDeviceUtility
                     rotated = _pcLiveView;
                 }
                 listChanged = RebuildValueLists();
-                if (C(ConditionIndex.TRANS_CD_OBJ_FLAG) != 0)
-                {
-                    candidate = C(ConditionIndex.TRANS_CD_OBJ_HNDL);
-                    _transferring = true;
-                }
+                transfer = C(ConditionIndex.TRANS_CD_OBJ_FLAG) != 0;
+                candidate = C(ConditionIndex.TRANS_CD_OBJ_HNDL);
             }
             if (listChanged)
             {
@@ -393,16 +390,9 @@ namespace RemoteAssistant.MtpDeviceUtility
             {
                 NotifyPropertyChanged("LiveViewRotated");
             }
-            if (_transferring)
+            if (transfer)
             {
-                try
-                {
-                    TransferObject(candidate);
-                }
-                finally
-                {
-                    _transferring = false;
-                }
+                TransferObject(candidate);
             }
             NotifyPropertyChanged("ConditionChanged");
         }
@@ -490,8 +480,8 @@ namespace RemoteAssistant.MtpDeviceUtility
         public uint InternalMemoryRemain { get { return C(ConditionIndex.SD2_REMAIN); } }
         public int SD1State { get { return (int)C(ConditionIndex.SD1_CARD_STATE); } }
         public int SD2State { get { return (int)C(ConditionIndex.SD2_CARD_STATE); } }
-        public int Sd1CardState { get { return (int)C(ConditionIndex.SD1_CARD_STATE); } }
-        public int Sd2CardState { get { return (int)C(ConditionIndex.SD2_CARD_STATE); } }
+        public int Sd1CardState { get { return SD1State; } }
+        public int Sd2CardState { get { return SD2State; } }
         public int SD1Format { get { return (int)C(ConditionIndex.SD1_FORMAT); } }
         public int SD2Format { get { return (int)C(ConditionIndex.SD2_FORMAT); } }
         public uint SD1Remain { get { return C(ConditionIndex.SD1_REMAIN); } }
@@ -500,7 +490,7 @@ namespace RemoteAssistant.MtpDeviceUtility
         public bool SD2Activity { get { return C(ConditionIndex.SD2_ACTIVITY) != 0; } }
         public bool IsShooting { get { return Bit(ConditionIndex.CAPTURE_MODE_INFO, CaptureModeInfo.Shooting); } }
         public bool IsImageProcessing { get { return Bit(ConditionIndex.CAPTURE_MODE_INFO, CaptureModeInfo.ImageProcessing); } }
-        public bool IsImageTransferring { get { return _transferring || C(ConditionIndex.TRANS_CD_OBJ_FLAG) != 0; } }
+        public bool IsImageTransferring { get { return C(ConditionIndex.TRANS_CD_OBJ_FLAG) != 0; } }
         public bool IsMovieMode { get { return Bit(ConditionIndex.CAPTURE_MODE_INFO, CaptureModeInfo.MovieMode); } }
         public bool IsMovieRecording
         {
@@ -1487,12 +1477,8 @@ namespace RemoteAssistant.MtpDeviceUtility
                 case ".TIF":
                 case ".TIFF":
                     return IsTifSaving;
-                case ".MOV":
-                case ".MP4":
-                case ".AVI":
-                    return IsMovieSaving;
                 default:
-                    return false;
+                    return IsMovieFile(fileName) && IsMovieSaving;
             }
         }
 
@@ -1831,8 +1817,8 @@ namespace RemoteAssistant.MtpDeviceUtility
             return Response(Send(device, end), out unused);
         }
 
-        // The operations of a connected device, one at a time; GeneralError when the device is not
-        // open or fails the command.
+        // The operations of a connected device, one at a time; SessionNotOpen when the device is not
+        // open, GeneralError when it fails the command.
         private ushort Op(ushort opCode, params uint[] prms)
         {
             uint[] unused;

@@ -20,7 +20,6 @@ namespace PortableDeviceApiLib
     {
         public ushort OpCode { get; internal set; }
         public uint[] Params { get; internal set; }
-        public byte[] Data { get; internal set; }
     }
 
     public class StandInDevice
@@ -127,7 +126,7 @@ namespace PortableDeviceApiLib
         {
             lock (this)
             {
-                _operations.Add(new StandInOperation { OpCode = opCode, Params = prms, Data = dataIn });
+                _operations.Add(new StandInOperation { OpCode = opCode, Params = prms });
                 dataOut = null;
                 ResponseParams.TryGetValue(opCode, out responseParams);
                 ushort response;

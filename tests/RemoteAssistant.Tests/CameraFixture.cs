@@ -30,6 +30,18 @@ namespace RemoteAssistant.Tests
             Device.PropertyChanged += (s, e) => { lock (_notified) { _notified.Add(e.PropertyName); Monitor.PulseAll(_notified); } };
         }
 
+        // A camera with the status the test gives it, connected.
+        public static CameraFixture Connected(Action<CameraFixture> status = null, ushort[] props = null, ushort[] ops = null)
+        {
+            CameraFixture f = new CameraFixture(props: props, ops: ops);
+            if (status != null)
+            {
+                status(f);
+            }
+            f.Device.Connect();
+            return f;
+        }
+
         public uint this[int conditionIndex]
         {
             set { Camera.Conditions[conditionIndex] = value; }

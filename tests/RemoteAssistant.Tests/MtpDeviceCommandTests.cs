@@ -7,18 +7,12 @@ using PortableDeviceApiLib;
 using RemoteAssistant;
 using RemoteAssistant.MtpDeviceUtility;
 using Xunit;
+using static RemoteAssistant.Tests.CameraFixture;
 
 namespace RemoteAssistant.Tests
 {
     public class MtpDeviceCommandTests
     {
-        private static CameraFixture Connected()
-        {
-            CameraFixture f = new CameraFixture();
-            f.Device.Connect();
-            return f;
-        }
-
         private static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "ra-test-" + Guid.NewGuid().ToString("N"));

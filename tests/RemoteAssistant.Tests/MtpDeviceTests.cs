@@ -4,22 +4,12 @@ using PortableDeviceApiLib;
 using RemoteAssistant;
 using RemoteAssistant.MtpDeviceUtility;
 using Xunit;
+using static RemoteAssistant.Tests.CameraFixture;
 
 namespace RemoteAssistant.Tests
 {
     public class MtpDeviceTests
     {
-        private static CameraFixture Connected(Action<CameraFixture> status = null, ushort[] props = null, ushort[] ops = null)
-        {
-            CameraFixture f = new CameraFixture(props: props, ops: ops);
-            if (status != null)
-            {
-                status(f);
-            }
-            f.Device.Connect();
-            return f;
-        }
-
         private static byte[] U32(params uint[] values)
         {
             byte[] data = new byte[values.Length * 4];
