@@ -421,9 +421,6 @@ namespace RemoteAssistant
         {
             MainWindow01 = this;
 
-            // The window has no XAML, so its layout is built here: every control field above is
-            // placed once in the panel tree set as the window's Content, or in the window's
-            // context menu.
             Width = Defines.DefaultWindowWidth;
             Height = Defines.DefaultWindowHeight;
 
