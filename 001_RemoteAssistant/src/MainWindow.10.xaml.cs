@@ -465,8 +465,9 @@ namespace RemoteAssistant
             leftPanel.Children.Add(modeRow);
             PreviewBtn.Content = "Preview";
             MovieModeBtn.Content = "Movie";
+            MovieModeBtn.Visibility = Visibility.Collapsed;
             AdvHypLbl.Content = "AdvHyP";
-            LsProgModeLbl.Content = "Program";
+            LsProgModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "Program" }, LsProgModeImg } };
             LsUserMovieLbl.Content = "Movie";
             modeRow.Children.Add(PreviewBtn);
             modeRow.Children.Add(MovieModeBtn);
@@ -476,7 +477,6 @@ namespace RemoteAssistant
             modeRow.Children.Add(ShiftModeImg);
             modeRow.Children.Add(AdvHypLbl);
             modeRow.Children.Add(LsProgModeLbl);
-            modeRow.Children.Add(LsProgModeImg);
             modeRow.Children.Add(LsUserMovieLbl);
             modeRow.Children.Add(LsUserProgModeImg);
 
@@ -484,12 +484,11 @@ namespace RemoteAssistant
             WrapPanel afDriveRow = new WrapPanel();
             leftPanel.Children.Add(afDriveRow);
             AFModeLbl.Content = "AF";
-            DriveModeLbl.Content = "Drive";
+            DriveModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "Drive" }, DriveModeCbx } };
             ExModeLbl.Content = "Mirror up";
             afDriveRow.Children.Add(AFModeLbl);
             afDriveRow.Children.Add(AFModeImg);
             afDriveRow.Children.Add(DriveModeLbl);
-            afDriveRow.Children.Add(DriveModeCbx);
             afDriveRow.Children.Add(ExModeLbl);
             afDriveRow.Children.Add(ExModeImg);
             // Drive mode items in nominal order; DriveModeLUT maps each index to the camera's code.
@@ -598,13 +597,11 @@ namespace RemoteAssistant
             // White balance row
             WrapPanel wbRow = new WrapPanel();
             leftPanel.Children.Add(wbRow);
-            WBModeLbl.Content = "WB";
-            LSWBModeLbl.Content = "WB";
+            WBModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "WB" }, WBModeCbx } };
+            LSWBModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "WB" }, LSWBModeCbx } };
             WBColorTempBtn.Content = "K";
             wbRow.Children.Add(WBModeLbl);
-            wbRow.Children.Add(WBModeCbx);
             wbRow.Children.Add(LSWBModeLbl);
-            wbRow.Children.Add(LSWBModeCbx);
             wbRow.Children.Add(WBColorTempBtn);
             // White balance items in nominal order; WBModeLUT maps each index to the camera's code.
             WBModeCbx.Items.Add(new ComboBoxItem() { Content = "Auto" });
@@ -650,13 +647,11 @@ namespace RemoteAssistant
             // Custom image row
             WrapPanel ciRow = new WrapPanel();
             leftPanel.Children.Add(ciRow);
-            CIModeLbl.Content = "Image";
-            LSCIModeLbl.Content = "Image";
+            CIModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "Image" }, CIModeCbx } };
+            LSCIModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "Image" }, LSCIModeImg } };
             CIDetailsBtn.Content = "Details";
             ciRow.Children.Add(CIModeLbl);
-            ciRow.Children.Add(CIModeCbx);
             ciRow.Children.Add(LSCIModeLbl);
-            ciRow.Children.Add(LSCIModeImg);
             ciRow.Children.Add(CIDetailsBtn);
             // Custom image items in nominal order; CIModeLUT maps each index to the camera's code.
             CICbxItemAutoSelect.Content = "Auto select";
@@ -1157,22 +1152,7 @@ namespace RemoteAssistant
             fileNameRow.Children.Add(FileNameInTransfer);
             fileNameRow.Children.Add(FileTransferringImg);
 
-            // Until a camera connects, the controls that share a cell with a still-image control
-            // start hidden, as DisconnectDevice leaves them.
-            MoviePixSizeCbx.Visibility = Visibility.Hidden;
-            MovieFrameRateCbx.Visibility = Visibility.Hidden;
-            MovieSlotSettingCbx.Visibility = Visibility.Hidden;
-            LblMovieFileFormat.Visibility = Visibility.Hidden;
-            LblRAWPlusFormat.Visibility = Visibility.Hidden;
-            GbxMovieTransferFormat.Visibility = Visibility.Hidden;
-            MovieShutterBtnImg.Visibility = Visibility.Hidden;
             MovieShutterBtnOnRecordingImg.Visibility = Visibility.Hidden;
-            ExpTimerDisp.Visibility = Visibility.Hidden;
-            UnchangeableTv.Visibility = Visibility.Hidden;
-            UnchangeableAv.Visibility = Visibility.Hidden;
-            UnchangeableSv.Visibility = Visibility.Hidden;
-            UnchangeableXv.Visibility = Visibility.Hidden;
-            LsUnchangeableSv.Visibility = Visibility.Hidden;
 
             MainWindow01.Closing += MainWindow01_Closing;
             MainWindow01.MouseLeftButtonDown += MainWindow01_MouseLeftButtonDown;

@@ -101,7 +101,14 @@ namespace RemoteAssistant
             IsOperationInhibited = false;
             LastRemoteControlWithLvFlag = false;
 
+            ShowDisconnectedState();
+        }
 
+        /// <summary>
+        /// Puts the controls in the state shown while no camera is connected.
+        /// </summary>
+        private void ShowDisconnectedState()
+        {
             ConnectStateImg.Visibility = System.Windows.Visibility.Hidden;
 
             // 接続切断ボタン表示設定

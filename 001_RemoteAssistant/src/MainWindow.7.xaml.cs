@@ -156,6 +156,7 @@ namespace RemoteAssistant {
       WBColorTempBtn.Visibility = Visibility.Collapsed;
       CIDetailsBtn.Visibility = Visibility.Collapsed;
       PreviewBtn.Visibility = Visibility.Collapsed;
+      ShowDisconnectedState();
       // Connection is attempted last, after every control and brush it may touch has been set up.
       ConnectDevice(false);
     }
