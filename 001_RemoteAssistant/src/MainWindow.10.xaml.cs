@@ -434,14 +434,18 @@ namespace RemoteAssistant
             ContextMenu.Items.Add(WinCntxItemExpand);
             ContextMenu.Items.Add(WinCntxItemMinimize);
 
+            // The root grid's one cell holds the panels and, above them, the post view, whose
+            // margins RotateLvPanel counts from the client area's top-left corner.
+            Grid rootGrid = new Grid();
+            Content = rootGrid;
             StackPanel rootPanel = new StackPanel();
             rootPanel.Orientation = Orientation.Horizontal;
-            Content = rootPanel;
+            rootGrid.Children.Add(rootPanel);
             ScrollViewer leftSv = new ScrollViewer();
             leftSv.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+            leftSv.Width = Defines.DefaultMsgTbWidth;
             rootPanel.Children.Add(leftSv);
             StackPanel leftPanel = new StackPanel();
-            leftPanel.Width = Defines.DefaultMsgTbWidth;
             leftSv.Content = leftPanel;
             StackPanel rightPanel = new StackPanel();
             rootPanel.Children.Add(rightPanel);
@@ -751,9 +755,14 @@ namespace RemoteAssistant
             tvRow.Children.Add(ExpTimerDisp);
             BulbTimerStp.Orientation = Orientation.Horizontal;
             ExpTimerDisp.Child = BulbTimerStp;
-            TbxBulbHur.Width = 24;
-            TbxBulbMin.Width = 24;
-            TbxBulbSec.Width = 24;
+            // The time boxes only show the time and the chosen unit: a click selects the unit.
+            foreach (TextBox tbx in new[] { TbxBulbHur, TbxBulbMin, TbxBulbSec })
+            {
+                tbx.Width = 24;
+                tbx.Focusable = false;
+                tbx.IsReadOnly = true;
+                tbx.Background = Brushes.Black;
+            }
             BulbTimerStp.Children.Add(TbxBulbHur);
             BulbTimerStp.Children.Add(TbxBulbMin);
             BulbTimerStp.Children.Add(TbxBulbSec);
@@ -966,12 +975,17 @@ namespace RemoteAssistant
             buttonRow.Children.Add(CamShutDwnBtn);
             buttonRow.Children.Add(ExitBtn);
 
-            // Live view canvas: the image, the grid, the AF frame and the post view on top.
+            // Live view canvas: the image, the grid and the AF frame. It turns about the centre of
+            // its left 480 px square and is drawn above the panels below it, which a portrait
+            // live view reaches into.
             LVCanvas.Width = Defines.DefaultLVCanvasWidth;
             LVCanvas.Height = Defines.DefaultLVCanvasHeight;
+            LVCanvas.RenderTransformOrigin = new Point(0.333333, 0.5);
+            System.Windows.Controls.Panel.SetZIndex(LVCanvas, 1);
             rightPanel.Children.Add(LVCanvas);
             LiveViewImg.Width = Defines.DefaultLVCanvasWidth;
             LiveViewImg.Height = Defines.DefaultLVCanvasHeight;
+            LiveViewImg.RenderTransformOrigin = new Point(0.5, 0.5);
             LVCanvas.Children.Add(LiveViewImg);
             LVGrid.Width = Defines.DefaultLVCanvasWidth;
             LVGrid.Height = Defines.DefaultLVCanvasHeight;
@@ -985,14 +999,18 @@ namespace RemoteAssistant
             PostViewPanel.Height = Defines.DefaultPostViewPanelHeight;
             PostViewImg.Width = Defines.DefaultPostViewPanelWidth;
             PostViewImg.Height = Defines.DefaultPostViewPanelHeight;
+            PostViewImg.RenderTransformOrigin = new Point(0.5, 0.5);
             PostViewPanel.Children.Add(PostViewImg);
-            LVCanvas.Children.Add(PostViewPanel);
+            PostViewPanel.HorizontalAlignment = HorizontalAlignment.Left;
+            PostViewPanel.VerticalAlignment = VerticalAlignment.Top;
+            PostViewPanel.RenderTransformOrigin = new Point(0.333333, 0.5);
+            rootGrid.Children.Add(PostViewPanel);
 
-            // Under the canvas the tabs and the folder rows keep to the left, leaving room on the
-            // right for the post view, which RotateLvPanel places below the live view.
+            // Under the canvas the tabs and the folder rows keep to the right, leaving room on the
+            // left for the post view, which RotateLvPanel places below the live view.
             StackPanel lowerPanel = new StackPanel();
             lowerPanel.Width = 280;
-            lowerPanel.HorizontalAlignment = HorizontalAlignment.Left;
+            lowerPanel.HorizontalAlignment = HorizontalAlignment.Right;
             rightPanel.Children.Add(lowerPanel);
 
             // Live view tabs
@@ -1100,6 +1118,10 @@ namespace RemoteAssistant
             ZoomPanel.Orientation = Orientation.Horizontal;
             ZoomGrpBx.Content = ZoomPanel;
             ZoomSlider.Width = 120;
+            // The slider steps through the focal length list and follows the combo's selection.
+            ZoomSlider.IsSnapToTickEnabled = true;
+            ZoomSlider.TickFrequency = 1;
+            ZoomSlider.SetBinding(Slider.ValueProperty, new Binding("SelectedIndex") { Source = FocalLengthCbx, Mode = System.Windows.Data.BindingMode.TwoWay });
             ZoomPanel.Children.Add(ZoomSlider);
             FocalLengthCbx.Width = 80;
             FocalLengthCbx.SetBinding(ComboBox.ItemsSourceProperty, new Binding());
