@@ -478,10 +478,12 @@ namespace RemoteAssistant.MtpDeviceUtility
         // Single-slot cameras report their internal memory in the second slot's place.
         public bool InternalDriveActivity { get { return !IsDualSlot && C(ConditionIndex.SD2_ACTIVITY) != 0; } }
         public uint InternalMemoryRemain { get { return C(ConditionIndex.SD2_REMAIN); } }
-        public int SD1State { get { return (int)C(ConditionIndex.SD1_CARD_STATE); } }
-        public int SD2State { get { return (int)C(ConditionIndex.SD2_CARD_STATE); } }
-        public int Sd1CardState { get { return SD1State; } }
-        public int Sd2CardState { get { return SD2State; } }
+        // 0: no card, 1: a card (card state 3 protected or 4 normal).
+        public int SD1State { get { return Sd1CardState >= 3 ? 1 : 0; } }
+        public int SD2State { get { return Sd2CardState >= 3 ? 1 : 0; } }
+        // 0 to 2: no card, 3: protected, 4: normal.
+        public int Sd1CardState { get { return (int)C(ConditionIndex.SD1_CARD_STATE); } }
+        public int Sd2CardState { get { return (int)C(ConditionIndex.SD2_CARD_STATE); } }
         public int SD1Format { get { return (int)C(ConditionIndex.SD1_FORMAT); } }
         public int SD2Format { get { return (int)C(ConditionIndex.SD2_FORMAT); } }
         public uint SD1Remain { get { return C(ConditionIndex.SD1_REMAIN); } }

@@ -51,6 +51,17 @@ namespace RemoteAssistant.Tests
             }
         }
 
+        [Fact]
+        public void CardStateGivesTheSlotsTwoStateValue()
+        {
+            using (CameraFixture f = Connected(c => { c[ConditionIndex.SD1_CARD_STATE] = 4; c[ConditionIndex.SD2_CARD_STATE] = 0; }))
+            {
+                Assert.Equal(1, f.Device.SD1State);
+                Assert.Equal(0, f.Device.SD2State);
+                Assert.Equal(4, f.Device.Sd1CardState);
+            }
+        }
+
         [Theory]
         [InlineData(6u, Defines.MKR_RIM, Defines.MODELNO_K_3III, "1.40", CameraSupportLevel.NotPentaxCamera)]
         [InlineData(Defines.PENTAX_VENDOR_ID, "OTHER MAKER", Defines.MODELNO_K_3III, "1.40", CameraSupportLevel.NotPentaxCamera)]
