@@ -421,6 +421,13 @@ namespace RemoteAssistant
         {
             MainWindow01 = this;
 
+            // The content of a label that holds its caption and its control: the code shows and
+            // hides such a control through its label.
+            StackPanel CaptionAndControl(string caption, UIElement control)
+            {
+                return new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = caption }, control } };
+            }
+
             Width = Defines.DefaultWindowWidth;
             Height = Defines.DefaultWindowHeight;
 
@@ -471,7 +478,7 @@ namespace RemoteAssistant
             MovieModeBtn.Content = "Movie";
             MovieModeBtn.Visibility = Visibility.Collapsed;
             AdvHypLbl.Content = "AdvHyP";
-            LsProgModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "Program" }, LsProgModeImg } };
+            LsProgModeLbl.Content = CaptionAndControl("Program", LsProgModeImg);
             LsUserMovieLbl.Content = "Movie";
             modeRow.Children.Add(PreviewBtn);
             modeRow.Children.Add(MovieModeBtn);
@@ -488,7 +495,7 @@ namespace RemoteAssistant
             WrapPanel afDriveRow = new WrapPanel();
             leftPanel.Children.Add(afDriveRow);
             AFModeLbl.Content = "AF";
-            DriveModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "Drive" }, DriveModeCbx } };
+            DriveModeLbl.Content = CaptionAndControl("Drive", DriveModeCbx);
             ExModeLbl.Content = "Mirror up";
             afDriveRow.Children.Add(AFModeLbl);
             afDriveRow.Children.Add(AFModeImg);
@@ -601,8 +608,8 @@ namespace RemoteAssistant
             // White balance row
             WrapPanel wbRow = new WrapPanel();
             leftPanel.Children.Add(wbRow);
-            WBModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "WB" }, WBModeCbx } };
-            LSWBModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "WB" }, LSWBModeCbx } };
+            WBModeLbl.Content = CaptionAndControl("WB", WBModeCbx);
+            LSWBModeLbl.Content = CaptionAndControl("WB", LSWBModeCbx);
             WBColorTempBtn.Content = "K";
             wbRow.Children.Add(WBModeLbl);
             wbRow.Children.Add(LSWBModeLbl);
@@ -651,8 +658,8 @@ namespace RemoteAssistant
             // Custom image row
             WrapPanel ciRow = new WrapPanel();
             leftPanel.Children.Add(ciRow);
-            CIModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "Image" }, CIModeCbx } };
-            LSCIModeLbl.Content = new StackPanel() { Orientation = Orientation.Horizontal, Children = { new TextBlock() { Text = "Image" }, LSCIModeImg } };
+            CIModeLbl.Content = CaptionAndControl("Image", CIModeCbx);
+            LSCIModeLbl.Content = CaptionAndControl("Image", LSCIModeImg);
             CIDetailsBtn.Content = "Details";
             ciRow.Children.Add(CIModeLbl);
             ciRow.Children.Add(LSCIModeLbl);
