@@ -1270,14 +1270,19 @@ namespace RemoteAssistant.MtpDeviceUtility
                 }
                 else
                 {
+                    _pcLiveView = false;
                     StopTimer(ref _lvTimer);
+                    lock (_lvGate)
+                    {
+                        // waits for a tick that was already fetching a frame
+                    }
                     ushort result = WriteProp(MtpDevPropCode.UsbLiveViewMode, new byte[] { 0 });
                     if (result != MtpResCode.Ok)
                     {
+                        _pcLiveView = true;
                         _lvTimer = new Timer(LiveViewTimerTick, null, 0, Defines.LV_POLLING_INTERVAL);
                         throw new InvalidOperationException(string.Format("Live view did not stop (0x{0:X4}).", result));
                     }
-                    _pcLiveView = false;
                 }
             }
         }
