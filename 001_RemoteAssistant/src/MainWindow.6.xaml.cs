@@ -718,7 +718,7 @@ namespace RemoteAssistant
                                     DriveCbxItem_StarStream.Visibility = Visibility.Visible;
                                 }
 
-                                if (_mtpDevice.Model.StartsWith(Defines.MODEL_FF) && _mtpDevice.Model.StartsWith(Defines.MODEL_K_3III))
+                                if (_mtpDevice.Model.StartsWith(Defines.MODEL_FF) || _mtpDevice.Model.StartsWith(Defines.MODEL_K_3III))
                                 { 
                                     DriveCbxItem_BracketRemote.Visibility = Visibility.Visible;
                                 }
