@@ -282,7 +282,7 @@ namespace RemoteAssistant
             if (App.CmdLineArgs.Length != 0)
             {
                 // Startup switches are decoded before the focal length list is built. An "exit"
-                // switch therefore closes the window from inside the constructor.
+                // switch closes the window once it has loaded.
                 DecodeCommandLineOption(App.CmdLineArgs);
             }
 
@@ -342,7 +342,16 @@ namespace RemoteAssistant
                         {
                             DisconnectDevice();
                         }
-                        this.Close();
+                        // From the constructor the window is not shown yet, so it closes once it
+                        // has loaded.
+                        if (IsLoaded)
+                        {
+                            this.Close();
+                        }
+                        else
+                        {
+                            Loaded += (sender, e) => this.Close();
+                        }
                     }
                 }
                 catch { }

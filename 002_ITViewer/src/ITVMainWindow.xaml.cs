@@ -92,7 +92,15 @@ namespace ITViewer
                     if (option == "exit")
                     {//プロセス終了
                         isShutdownRequest = true;
-                        Close();
+                        if (true == windowLoaded)
+                        {
+                            Close();
+                        }
+                        else
+                        {
+                            //コンストラクタからはLoaded後に閉じる
+                            Loaded += delegate { Close(); };
+                        }
                     }
                     return;
                 }
