@@ -59,7 +59,20 @@ namespace RemoteAssistant
 					// registers.
 					var handler = (Handler)Activator.GetObject(typeof(Handler),
 						"ipc://IMAGE_Transmitter_2/ArgHandler");
-					handler.Handle(e.Args);
+					// The first instance registers its channel only after it has built its window,
+					// so a start in between waits for it, for up to ten seconds.
+					for (int retry = 0; ; retry++)
+					{
+						try
+						{
+							handler.Handle(e.Args);
+							break;
+						}
+						catch (RemotingException) when (retry < 100)
+						{
+							Thread.Sleep(100);
+						}
+					}
 				}
 				_mutex.Close();
 				// Clearing it makes Application_Exit skip ReleaseMutex, since this process never

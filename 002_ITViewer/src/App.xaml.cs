@@ -52,7 +52,19 @@ namespace ITViewer
                     CmdLineArgs = e.Args;
                     ChannelServices.RegisterChannel(new IpcClientChannel(), true);
                     Handler h = (Handler)Activator.GetObject(typeof(Handler), "ipc://IT2_Viewer/ArgHandler");
-                    h.Handle(e.Args);
+                    //起動済み側はウインドウ作成後にチャンネルを登録するので、それまで待つ
+                    for (int retry = 0; ; retry++)
+                    {
+                        try
+                        {
+                            h.Handle(e.Args);
+                            break;
+                        }
+                        catch (RemotingException) when (retry < 100)
+                        {
+                            Thread.Sleep(100);
+                        }
+                    }
                 }
 
                 // 終了
