@@ -132,8 +132,8 @@ namespace RemoteAssistant
             }
 
             // The sub unit is only connected after the primary connects without throwing. If the
-            // sub unit throws, the error is reported as a connection failure and the UI is not set
-            // up, even though the primary is connected.
+            // sub unit throws, the error is reported as a connection failure, the UI is not set up
+            // and the primary is disconnected again.
             try
             {
                 _mtpDevice.Connect();
@@ -149,6 +149,7 @@ namespace RemoteAssistant
             {
                 // カメラが切断された場合も、十中八九ここに飛んできます。
                 ushort result = _mtpDevice.ConnectResult;
+                _mtpDevice.Disconnect();
 
                 // The result code is read from the primary device even when it was the sub unit
                 // that threw.
@@ -667,8 +668,8 @@ namespace RemoteAssistant
                 ShutterSpeedCbx.Visibility = Visibility.Visible; //[Exposure Control]SS
                 ApertureCbx.Visibility = Visibility.Visible; //[Exposure Control]Av
 
-                // These buttons are only ever made visible here. A camera without the feature
-                // leaves whatever state the previous connection set.
+                // DisconnectDevice collapses these buttons, so a camera without the feature leaves
+                // them collapsed.
                 if (_mtpDevice.IsApertureKeepSupported && AppOptions.CurrentSetting.ShowApertureFixBtn)
                 {
                     ApertureKeepBtn.Visibility = Visibility.Visible; // [Aperture Preview]Av Keep
