@@ -173,9 +173,11 @@ namespace RemoteAssistant
             }
             else
             {
-                // 画像中央位置を合わせる
-                this.LPVScrollViewer.ScrollToHorizontalOffset((this.LargePostViewImage.Source.Width  - this.LPVScrollViewer.ViewportWidth)  / 2.0);
-                this.LPVScrollViewer.ScrollToVerticalOffset(  (this.LargePostViewImage.Source.Height - this.LPVScrollViewer.ViewportHeight) / 2.0);
+                // 画像中央位置を合わせる（90°270°なら縦横が逆）
+                double shownWidth  = this._portraitDir ? this.LargePostViewImage.Source.Height : this.LargePostViewImage.Source.Width;
+                double shownHeight = this._portraitDir ? this.LargePostViewImage.Source.Width  : this.LargePostViewImage.Source.Height;
+                this.LPVScrollViewer.ScrollToHorizontalOffset((shownWidth  - this.LPVScrollViewer.ViewportWidth)  / 2.0);
+                this.LPVScrollViewer.ScrollToVerticalOffset(  (shownHeight - this.LPVScrollViewer.ViewportHeight) / 2.0);
             }
             // ボタンや倍率テキストボックスの状態を変更
             this.FitButton.IsChecked = false;
