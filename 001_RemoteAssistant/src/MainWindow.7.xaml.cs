@@ -59,18 +59,19 @@ namespace RemoteAssistant {
         }
         // If the key is absent, OpenSubKey returns null and GetValue throws; the catch turns that,
         // or any access failure, into a null path meaning no viewer.
-        var velravoDCU5Reg = localMachineReg.OpenSubKey(@"SOFTWARE\VELRAVO\Digital Camera Utility 5");
-        _pathOfDcu5 = (string)velravoDCU5Reg.GetValue("Path");
+        using (localMachineReg)
+        using (var velravoDCU5Reg = localMachineReg.OpenSubKey(@"SOFTWARE\VELRAVO\Digital Camera Utility 5"))
+          _pathOfDcu5 = (string)velravoDCU5Reg.GetValue("Path");
       } catch {
         _pathOfDcu5 = null;
       }
       // The framework check always reads the 32-bit view. A missing key or Release value leaves
       // the flag false instead of throwing.
-      var localMachine32Reg = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-      var ndpReg = localMachine32Reg.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\");
-      // The cast assumes Release is stored as a DWORD; a value of another type would throw here,
-      // since this block has no catch.
-      if((ndpReg != null) && (ndpReg.GetValue("Release") != null) && ((int)ndpReg.GetValue("Release") >= 378675)) { _isDotNet451Later = true; }
+      using (var localMachine32Reg = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+      using (var ndpReg = localMachine32Reg.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\"))
+        // The cast assumes Release is stored as a DWORD; a value of another type would throw here,
+        // since this block has no catch.
+        if((ndpReg != null) && (ndpReg.GetValue("Release") != null) && ((int)ndpReg.GetValue("Release") >= 378675)) { _isDotNet451Later = true; }
       _appDir = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       _outerViewerPath = System.IO.Path.Combine(_appDir, "ITViewer.exe");
       // The bundled viewer is used only if its executable sits next to this assembly.
