@@ -147,9 +147,11 @@ namespace ITViewer
                 //馬上锁上　所以让他等下。
                 Thread.Sleep(5);
 
-                FileStream stream = File.OpenRead(strImagePath);
-                BitmapDecoder bmpDecoder = BitmapDecoder.Create(stream, BitmapCreateOptions.IgnoreImageCache, BitmapCacheOption.OnLoad);
-                stream.Close();
+                BitmapDecoder bmpDecoder;
+                using (FileStream stream = File.OpenRead(strImagePath))
+                {
+                    bmpDecoder = BitmapDecoder.Create(stream, BitmapCreateOptions.IgnoreImageCache, BitmapCacheOption.OnLoad);
+                }
                 bmpDecoder.Frames[0].Freeze();
 
                 if (1 < bmpDecoder.Frames.Count)
