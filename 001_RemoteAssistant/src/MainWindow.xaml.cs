@@ -266,7 +266,7 @@ namespace RemoteAssistant
             InitializeComponent();
 
             // Create window wrapper from the mv.win handle.
-            win32handle = new WindowWrapper((new WindowInteropHelper(this)).Handle);
+            win32handle = new WindowWrapper(new WindowInteropHelper(this));
 
             // Open single sveral process.
             App.ArgsReceived += new App.ArgsReceivedEventHandler((args) =>

@@ -186,19 +186,20 @@ namespace RemoteAssistant
 
     /// <summary>
     /// WPF ウインドウのハンドルを WinForms のダイアログのオーナー(IWin32Window)として渡すためのラッパー。
+    /// ハンドルは使うときに読むので、ウインドウ表示前に作ってもよい。
     /// </summary>
     public class WindowWrapper : System.Windows.Forms.IWin32Window
     {
-        private IntPtr _hwnd;
+        private System.Windows.Interop.WindowInteropHelper _helper;
 
-        public WindowWrapper(IntPtr handle)
+        public WindowWrapper(System.Windows.Interop.WindowInteropHelper helper)
         {
-            _hwnd = handle;
+            _helper = helper;
         }
 
         public IntPtr Handle
         {
-            get { return _hwnd; }
+            get { return _helper.Handle; }
         }
     }
 
