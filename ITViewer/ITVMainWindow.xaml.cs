@@ -225,7 +225,7 @@ namespace ITViewer
             }
         }
 
-        private void PostViewWindow1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void ITVMainWin_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             if(true != isShutdownRequest) {
                 Hide();
@@ -233,7 +233,7 @@ namespace ITViewer
             }
         }
 
-        private void PostViewWindow1_Loaded(object sender, RoutedEventArgs e)
+        private void ITVMainWin_Loaded(object sender, RoutedEventArgs e)
         {
             //回転軸位置変更
             LargePostViewImage.LayoutTransform = LargePostViewImageRotation;
