@@ -444,7 +444,7 @@ namespace RemoteAssistant
                                 }
                                 // Redraws the bulb time text after the cap may have changed
                                 // TSBulbTime.
-                                RefreshTbxBulbTime(sbte.sec);
+                                RefreshTbxBulbTime(BulbTimeElement.sec);
                                 ExpTimerDisp.Visibility = Visibility.Visible;
                                 _useAppBulbTimerFlag = true;
                             }

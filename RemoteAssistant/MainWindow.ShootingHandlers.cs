@@ -78,7 +78,7 @@ namespace RemoteAssistant
             if (TSBulbTime > TSBulbTimeLimit)
             {
                 TSBulbTime = TSBulbTimeLimit;
-                RefreshTbxBulbTime(sbte.sec);
+                RefreshTbxBulbTime(BulbTimeElement.sec);
             }
             RefreshTbxBulbTime(SelectedBulbTimeElement);
         }
@@ -90,7 +90,7 @@ namespace RemoteAssistant
             if (TSBulbTime < TimeSpan.Zero)
             {
                 TSBulbTime = TimeSpan.Zero;
-                RefreshTbxBulbTime(sbte.sec);
+                RefreshTbxBulbTime(BulbTimeElement.sec);
             }
             RefreshTbxBulbTime(SelectedBulbTimeElement);
         }
@@ -100,7 +100,7 @@ namespace RemoteAssistant
             TbxBulbSec.Foreground = HighlightColor;
             TbxBulbMin.Foreground = DefaultColor;
             TbxBulbHur.Foreground = DefaultColor;
-            SelectedBulbTimeElement = sbte.sec;
+            SelectedBulbTimeElement = BulbTimeElement.sec;
             TimeStep = OneSecond;
         }
 
@@ -109,7 +109,7 @@ namespace RemoteAssistant
             TbxBulbSec.Foreground = DefaultColor;
             TbxBulbMin.Foreground = HighlightColor;
             TbxBulbHur.Foreground = DefaultColor;
-            SelectedBulbTimeElement = sbte.min;
+            SelectedBulbTimeElement = BulbTimeElement.min;
             TimeStep = OneMinute;
         }
 
@@ -118,7 +118,7 @@ namespace RemoteAssistant
             TbxBulbSec.Foreground = DefaultColor;
             TbxBulbMin.Foreground = DefaultColor;
             TbxBulbHur.Foreground = HighlightColor;
-            SelectedBulbTimeElement = sbte.hour;
+            SelectedBulbTimeElement = BulbTimeElement.hour;
             TimeStep = OneHour;
         }
 
@@ -127,15 +127,15 @@ namespace RemoteAssistant
         /// left unchanged, because stepping a larger unit does not change them unless the value was
         /// clamped.
         /// </summary>
-        private void RefreshTbxBulbTime(sbte flag)
+        private void RefreshTbxBulbTime(BulbTimeElement element)
         {
             //時
             TbxBulbHur.Text = TSBulbTime.ToString(@"hh\:");
-            if (flag == sbte.hour)
+            if (element == BulbTimeElement.hour)
                 return;
             //分
             TbxBulbMin.Text = TSBulbTime.ToString(@"mm\'");
-            if (flag == sbte.min)
+            if (element == BulbTimeElement.min)
                 return;
             //秒
             TbxBulbSec.Text = TSBulbTime.ToString(@"ss\""");
@@ -242,7 +242,7 @@ namespace RemoteAssistant
             {
                 try
                 {
-                    RefreshTbxBulbTime(sbte.sec);
+                    RefreshTbxBulbTime(BulbTimeElement.sec);
                     // The up and down buttons are only enabled again after the timer has stopped.
                     if (!_isBulbTimerStarted)
                     {

@@ -252,7 +252,7 @@ namespace RemoteAssistant
         /// </summary>
         TimeSpan TimeStep = TimeSpan.FromSeconds(1);
         // 選択中の時間単位（時・分・秒）
-        sbte SelectedBulbTimeElement = sbte.sec;
+        BulbTimeElement SelectedBulbTimeElement = BulbTimeElement.sec;
         // バルブタイマー動作中
         private bool _isBulbTimerStarted = false;
         // セルフタイマーの待ち秒数

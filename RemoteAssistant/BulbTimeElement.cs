@@ -4,7 +4,7 @@ namespace RemoteAssistant
     /// Time units in ascending order. With no explicit values, sec is 0, min 1 and hour 2, so
     /// inserting a member shifts every later value.
     /// </summary>
-    internal enum sbte
+    internal enum BulbTimeElement
     {
         sec,
         min,
