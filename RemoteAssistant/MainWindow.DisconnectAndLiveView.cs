@@ -10,7 +10,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Resources;
 using System.Xml.Linq;
 
-using Forms = System.Windows.Forms;
 using RemoteAssistant.MtpDeviceUtility;
 
 namespace RemoteAssistant

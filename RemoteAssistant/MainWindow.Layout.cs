@@ -7,36 +7,20 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Windows.Forms;
-using Application = System.Windows.Application;
 using CheckBox = System.Windows.Controls.CheckBox;
 using ComboBox = System.Windows.Controls.ComboBox;
 using ComboBoxItem = System.Windows.Controls.ComboBoxItem;
 using GroupBox = System.Windows.Controls.GroupBox;
 using Image = System.Windows.Controls.Image;
-using InlineCollection = System.Windows.Documents.InlineCollection;
-using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using Label = System.Windows.Controls.Label;
-using ToolTip = System.Windows.Controls.ToolTip;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using VerticalAlignment = System.Windows.VerticalAlignment;
-using DataFormats = System.Windows.DataFormats;
-using DragEventArgs = System.Windows.DragEventArgs;
-using DragDropEffects = System.Windows.DragDropEffects;
 using Orientation = System.Windows.Controls.Orientation;
 using ToggleButton = System.Windows.Controls.Primitives.ToggleButton;
-using Clipboard = System.Windows.Clipboard;
 using Canvas = System.Windows.Controls.Canvas;
-using Color = System.Windows.Media.Color;
-using Application1 = System.Windows.Application;
-using BitmapDecoder = System.Windows.Media.Imaging.BitmapDecoder;
 using TextBox = System.Windows.Controls.TextBox;
-using Keyboard = System.Windows.Input.Keyboard;
 using Button = System.Windows.Controls.Button;
-using DialogResult = System.Windows.Forms.DialogResult;
-using MessageBox = System.Windows.MessageBox;
-using MessageBoxButton = System.Windows.MessageBoxButton;
 using Binding = System.Windows.Data.Binding;
-using BindingExpression = System.Windows.Data.BindingExpression;
 
 namespace RemoteAssistant
 {

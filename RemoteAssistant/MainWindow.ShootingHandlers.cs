@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 
 using System.Threading;
-using LSStatus = System.Tuple<System.String, System.Boolean, System.Windows.Media.Brush>;
 using System.IO;
 using System.Text.RegularExpressions;
 

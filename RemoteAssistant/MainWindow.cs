@@ -18,9 +18,7 @@ using System.Windows.Shell;
 using System.Windows.Media.Animation;
 using System.Drawing.Imaging;
 using System.Drawing.Design;
-using System.Windows.Interop;
 using System.Runtime.InteropServices.ComTypes;
-using System.Windows.Threading;
 using System.ComponentModel;
 using RemoteAssistant.MtpDeviceUtility;
 
