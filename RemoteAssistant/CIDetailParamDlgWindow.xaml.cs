@@ -162,29 +162,29 @@ namespace RemoteAssistant
         private void CIParameterReadFromCamera()
         {
             // Saturation
-            if (SaturationSlider.IsEnabled) SaturationSlider.Value = (double)_camObject.CISaturation;
+            if (SaturationSlider.IsEnabled) SaturationSlider.Value = _camObject.CISaturation;
 
             // Hue
-            if (HueSlider.IsEnabled) HueSlider.Value = (double)_camObject.CIHue;
+            if (HueSlider.IsEnabled) HueSlider.Value = _camObject.CIHue;
 
             // Key
-            if (KeySlider.IsEnabled) KeySlider.Value = (double)_camObject.CIKey;
+            if (KeySlider.IsEnabled) KeySlider.Value = _camObject.CIKey;
             
             // Contrast, Contrast Highlight, Contrast Shadow
             if (ContrastSlider.IsEnabled)
             {
-                ContrastSlider.Value          = (double)_camObject.CIContrast;
-                ContrastHighlightSlider.Value = (double)_camObject.CIContrastHighlight;
-                ContrastShadowSlider.Value    = (double)_camObject.CIContrastShadow;
+                ContrastSlider.Value          = _camObject.CIContrast;
+                ContrastHighlightSlider.Value = _camObject.CIContrastHighlight;
+                ContrastShadowSlider.Value    = _camObject.CIContrastShadow;
             }
 
             // Sharpness, Sharpneess kind
             if (SharpnessSlider.IsEnabled)
             {
-                SharpnessSlider.Value       = (double)_camObject.CISharpness;
+                SharpnessSlider.Value       = _camObject.CISharpness;
                 // The sharpness kind is read only when the sharpness slider is enabled. Its index
                 // order follows the XAML items: 0 is Standard, 1 is Fine.
-                SharpnessKindCbx.SelectedIndex = (int)_camObject.CIFineSharpness;
+                SharpnessKindCbx.SelectedIndex = _camObject.CIFineSharpness;
             }
 
             // Filter effect
@@ -192,7 +192,7 @@ namespace RemoteAssistant
             {
                 // The value is used directly as the item index. The XAML item order from None to
                 // User therefore has to match the camera's numbering.
-                FilterEffectCbx.SelectedIndex = (int)_camObject.CIFilterEffect;
+                FilterEffectCbx.SelectedIndex = _camObject.CIFilterEffect;
                 
                 // ユーザー設定ならばユーザー色も読込む
                 if (FilterEffectCbx.SelectedItem == CbiFilterEffectUser)
@@ -200,9 +200,9 @@ namespace RemoteAssistant
                     // The gains are fetched only when the selected item is User. The array is
                     // expected to hold at least three entries, in R, G, B order.
                     short[] filterColor = _camObject.CIUserFilterEffect;
-                    UserFilterRGainSlider.Value = (double)filterColor[0];
-                    UserFilterGGainSlider.Value = (double)filterColor[1];
-                    UserFilterBGainSlider.Value = (double)filterColor[2];
+                    UserFilterRGainSlider.Value = filterColor[0];
+                    UserFilterGGainSlider.Value = filterColor[1];
+                    UserFilterBGainSlider.Value = filterColor[2];
 
                     // The gain sliders start disabled in XAML. They are enabled here, and in
                     // FilterEffectCbx_DropDownClosed, only for the User filter.
@@ -218,13 +218,13 @@ namespace RemoteAssistant
             }
 
             // Monotonetoning
-            if (ToningMonoSlider.IsEnabled) ToningMonoSlider.Value = (double)_camObject.CIMonotoneToning;
+            if (ToningMonoSlider.IsEnabled) ToningMonoSlider.Value = _camObject.CIMonotoneToning;
 
             // Toning
-            if (ToningCbx.IsEnabled) ToningCbx.SelectedIndex = (int)_camObject.CIToning;
+            if (ToningCbx.IsEnabled) ToningCbx.SelectedIndex = _camObject.CIToning;
 
             // Cross Process
-            if (CrossProcessCbx.IsEnabled) CrossProcessCbx.SelectedIndex = (int)_camObject.CICrossProcessType;
+            if (CrossProcessCbx.IsEnabled) CrossProcessCbx.SelectedIndex = _camObject.CICrossProcessType;
             else                           CrossProcessCbx.SelectedIndex = -1;
         }
 
@@ -566,9 +566,9 @@ namespace RemoteAssistant
                 short[] filterColor = _camObject.CIUserFilterEffect;
                 // Choosing User again reloads the camera's stored gains, which discards any edits
                 // made earlier in this session.
-                UserFilterRGainSlider.Value = (double)filterColor[0];
-                UserFilterGGainSlider.Value = (double)filterColor[1];
-                UserFilterBGainSlider.Value = (double)filterColor[2];
+                UserFilterRGainSlider.Value = filterColor[0];
+                UserFilterGGainSlider.Value = filterColor[1];
+                UserFilterBGainSlider.Value = filterColor[2];
             }
             else
             {

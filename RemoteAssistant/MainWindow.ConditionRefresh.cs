@@ -107,9 +107,9 @@ namespace RemoteAssistant
                             // selection would be overwritten mid-edit.
                             if (!_isBktModeModifing)
                             {
-                                // EvBracketMode is cast straight to a combo index, so the enum's
+                                // EvBracketMode is used straight as a combo index, so the enum's
                                 // order must match the combo item order.
-                                ExpBracketModeCbx.SelectedIndex = (int)_mtpDevice.EvBracketMode;
+                                ExpBracketModeCbx.SelectedIndex = _mtpDevice.EvBracketMode;
                             }
                             if (ExpBracketStepCbx.IsEnabled == false)
                             {
@@ -154,7 +154,7 @@ namespace RemoteAssistant
                         {
                             if (!_isBktModeModifing)
                             {
-                                ExpBracketModeCbx.SelectedIndex = (int)_mtpDevice.EvBracketMode;
+                                ExpBracketModeCbx.SelectedIndex = _mtpDevice.EvBracketMode;
                             }
                             if (ExpBracketStepCbx.IsEnabled == true)
                             {
@@ -1006,7 +1006,7 @@ namespace RemoteAssistant
                         }
                         if (!_IsCIModeModifing && CIModeCbx.SelectedIndex != CIModeLUT.InternalToNominal[(uint)_mtpDevice.CIMode])
                         {
-                            CIModeCbx.SelectedIndex = (int)CIModeLUT.InternalToNominal[(uint)_mtpDevice.CIMode];
+                            CIModeCbx.SelectedIndex = CIModeLUT.InternalToNominal[(uint)_mtpDevice.CIMode];
                         }
                     }
                     else

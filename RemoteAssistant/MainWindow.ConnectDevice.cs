@@ -104,7 +104,7 @@ namespace RemoteAssistant
                         // Levels above 2 can still come with an empty list, because the level is
                         // raised even when IsSupported returns false. In that case nothing is
                         // connected.
-                        if (_mtpDevices.Count != 0.0)
+                        if (_mtpDevices.Count != 0)
                         {
                             // Model names are gathered in step with _mtpDevices, so index j in one
                             // list matches index j in the other.
@@ -610,7 +610,7 @@ namespace RemoteAssistant
             // SD2 gives 2, and none gives 0.
             _mtpDevice.SDWritingMode = (SD1WritingModeChk.IsChecked.Value ? 1 : 0) + (SD2WritingModeChk.IsChecked.Value ? 2 : 0);
             // This is true exactly when any item other than the first is selected.
-            _mtpDevice.TouchAFSwitch = ((TouchAFSwitchCbx.SelectedIndex > 0) ? 1 : 0) != 0;
+            _mtpDevice.TouchAFSwitch = TouchAFSwitchCbx.SelectedIndex > 0;
             _mtpDevice.IsReleaseWithAF = AppOptions.CurrentSetting.IsReleaseWithAf;
             // The item text is parsed by stripping trailing 'x' characters, so "10x" gives 10. The
             // item must hold a number of 0 to 255, or byte.Parse throws.

@@ -222,7 +222,7 @@ namespace RemoteAssistant
                     // ExposureMode is used directly as an index into the icon array, so every mode
                     // value the device reports must have an entry in LsExpModeImages,
                     // MovieExpModeImages and ExpModeImages.
-                    ExpModeImg.Source = LsExpModeImages[(int)_mtpDevice.ExposureMode];
+                    ExpModeImg.Source = LsExpModeImages[_mtpDevice.ExposureMode];
                     if (_mtpDevice.ExposureMode == 3 || _mtpDevice.ExposureMode == 4)
                     {
                         LsUserMovieLbl.Visibility = Visibility.Visible;
@@ -230,7 +230,7 @@ namespace RemoteAssistant
                 }
                 else
                 {
-                    ExpModeImg.Source = MovieExpModeImages[(int)_mtpDevice.ExposureMode];      // 露出設定アイコン
+                    ExpModeImg.Source = MovieExpModeImages[_mtpDevice.ExposureMode];      // 露出設定アイコン
                 }
 
                 StillShutterBtnImg.Visibility = Visibility.Collapsed;           // 静止画記録ボタン非表示
@@ -320,13 +320,13 @@ namespace RemoteAssistant
                 MessageTextBlock.Inlines.Clear();
                 if (_mtpDevice.IsLS)
                 {
-                    ExpModeImg.Source = LsExpModeImages[(int)_mtpDevice.ExposureMode];       // 露出設定アイコンを通常に戻す
+                    ExpModeImg.Source = LsExpModeImages[_mtpDevice.ExposureMode];       // 露出設定アイコンを通常に戻す
                     LsUserMovieLbl.Visibility = Visibility.Collapsed;
                 }
                 else
                 {
                     WBCbxItemMultiAWB.Visibility = Visibility.Visible;              // ホワイトバランス設定の「Multi AWB」表示
-                    ExpModeImg.Source = ExpModeImages[(int)_mtpDevice.ExposureMode];       // 露出設定アイコンを通常に戻す
+                    ExpModeImg.Source = ExpModeImages[_mtpDevice.ExposureMode];       // 露出設定アイコンを通常に戻す
                     FileFormatCbx.Visibility = Visibility.Visible;                  // 静止画記録ファイル形式Cb表示
                     DriveModeCbx.Visibility = Visibility.Visible;                   // ドライブモードCb
                     CompositionAdjTi.IsEnabled = true;                              // コンポジション調整有効化

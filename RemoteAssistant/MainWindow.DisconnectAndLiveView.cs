@@ -615,7 +615,7 @@ namespace RemoteAssistant
             CamFocusAssistSettingCbx.IsEnabled = false;
             // The mode value is used directly as the item index, so it must fall within the combo
             // box's item range.
-            CamFocusAssistSettingCbx.SelectedIndex = (int)_mtpDevice.FocusPeakingMode;
+            CamFocusAssistSettingCbx.SelectedIndex = _mtpDevice.FocusPeakingMode;
             CamFocusAssistSettingCbx.IsEnabled = true;
         }
 
@@ -703,7 +703,7 @@ namespace RemoteAssistant
                     // OnLoad decodes the whole stream right away, so the image does not depend on
                     // the stream afterwards. A frame that fails to decode is dropped and the
                     // previous image stays on screen.
-                    this.jpgLv = new JpegBitmapDecoder((System.IO.Stream)_mtpDevice.MemStreamLVFrame,
+                    this.jpgLv = new JpegBitmapDecoder(_mtpDevice.MemStreamLVFrame,
                         BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
                     LiveViewImg.Source = jpgLv.Frames[0];
                 }

@@ -99,7 +99,7 @@ namespace RemoteAssistant {
       SD2WritingModeChk.IsChecked = Settings.Default.IsSD2Writing;
       // The saved touch-AF mode is used as a list index, so its values must match the order of the
       // combo box items.
-      TouchAFSwitchCbx.SelectedIndex = (int)Settings.Default.TouchAFMode;
+      TouchAFSwitchCbx.SelectedIndex = Settings.Default.TouchAFMode;
       SaveFolderTbx.Text = _saveFolder;
       SaveFolderTbx.ToolTip = _saveFolder;
       LVCanvas.RenderTransform = LVPanelRotation;

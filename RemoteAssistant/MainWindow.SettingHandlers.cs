@@ -289,7 +289,7 @@ namespace RemoteAssistant
 			}
 
 			// false はOFF, 1以上は押しながらAF
-			_mtpDevice.TouchAFSwitch = (TouchAFSwitchCbx.SelectedIndex > 0) ? true : false;
+			_mtpDevice.TouchAFSwitch = TouchAFSwitchCbx.SelectedIndex > 0;
 		}
 
 		private void IsReleaseWithAFChk_Checked(object sender, RoutedEventArgs e)
@@ -776,7 +776,7 @@ namespace RemoteAssistant
 
 			// With GPS on in bulb mode, the shutter button stays disabled even when the other
 			// controls are enabled.
-			if ((LastGPSStatus == (int)(ModeEnableInfo.GPSState >> 7)) && (_mtpDevice.ExposureMode == (long)ExpMode.B))
+			if ((LastGPSStatus == (int)(ModeEnableInfo.GPSState >> 7)) && (_mtpDevice.ExposureMode == ExpMode.B))
 			{
 				ShutterBtn.IsEnabled = false;
 			}

@@ -265,7 +265,7 @@ namespace RemoteAssistant
                     else
                     {
                         // Fitでのクリック操作なら、Actual（等倍）＋クリック点中央寄せ動作
-                        Point position = e.GetPosition((Image)this.LargePostViewImage);  // 左上が原点で右下が最大の画像上のクリック座標
+                        Point position = e.GetPosition(this.LargePostViewImage);  // 左上が原点で右下が最大の画像上のクリック座標
                         // Must be set before ActualButton is checked, because ActualButton_Checked
                         // reads it to pick click-centering over plain centering and then clears
                         // it.

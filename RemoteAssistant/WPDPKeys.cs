@@ -53,7 +53,7 @@ namespace RemoteAssistant
     new PortableDeviceApiLib._tagpropertykey()
     {
         fmtid = new Guid("00000000-0000-0000-0000-000000000000"),
-        pid = unchecked((uint)0)
+        pid = 0
     };
 
 // PKEY_COMMAND_CATEGORY
