@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using System.Threading;
 
 namespace RemoteAssistant
 {
@@ -275,7 +276,7 @@ namespace RemoteAssistant
                                 // A period of -1 stops the System.Threading.Timer. The
                                 // elapsed-time counter is not reset here; it is reset when the
                                 // next recording starts.
-                                movieRecordingTimer.Change(-1, -1);
+                                movieRecordingTimer.Change(Timeout.Infinite, Timeout.Infinite);
                                 MovieShutterBtnImg.Visibility = Visibility.Visible;
                                 MovieShutterBtnOnRecordingImg.Visibility = Visibility.Hidden;
                             }
@@ -314,13 +315,13 @@ namespace RemoteAssistant
                     {
                         // In still mode, controls are locked during interval mode, drive modes 15
                         // or 22, noise reduction, or graduated ND processing.
-                        temporary_failure_measure = _mtpDevice.IsIntervalMode | _mtpDevice.DriveModeNew == 15 | _mtpDevice.DriveModeNew == 22;
+                        temporary_failure_measure = _mtpDevice.IsIntervalMode | _mtpDevice.DriveModeNew == (int)NewDriveMode.MultiExposureContinuous | _mtpDevice.DriveModeNew == (int)NewDriveMode.SelfTimerContinuous;
                         temporary_failure_measure |= _mtpDevice.IsNoiseReducing;
                         temporary_failure_measure |= _mtpDevice.IsGradNDProcessing;
                     }
 
                     // Program mode 33 locks controls regardless of the other conditions.
-                    if (_mtpDevice.ProgMode == 33)
+                    if (_mtpDevice.ProgMode == (int)LSProgMode.SkewCorrection)
                     {
                         temporary_failure_measure |= true;
                     }
@@ -405,7 +406,7 @@ namespace RemoteAssistant
                         // Exposure modes 20, 9 and 12 are the ones this code treats as bulb-type:
                         // the shutter speed is fixed and a timer may apply. The same set is tested
                         // again in the exposure-mode block below.
-                        if (_mtpDevice.ExposureMode == 20 || _mtpDevice.ExposureMode == 9 || _mtpDevice.ExposureMode == 12) 
+                        if (_mtpDevice.ExposureMode == (int)ExpMode.AstroTracer || _mtpDevice.ExposureMode == (int)ExpMode.B || _mtpDevice.ExposureMode == (int)ExpMode.B_Lens) 
                         {
                             // A bulb timer set on the camera body takes priority. The app timer is
                             // turned off, the body's timer value is shown as a fixed Tv, and the
@@ -421,7 +422,7 @@ namespace RemoteAssistant
                                 ExpTimerDisp.Visibility = Visibility.Hidden;
                                 _useAppBulbTimerFlag = false;
                             }
-                            else if (_mtpDevice.ExposureMode == 20 || AppOptions.CurrentSetting.IsUseBulbTimer)
+                            else if (_mtpDevice.ExposureMode == (int)ExpMode.AstroTracer || AppOptions.CurrentSetting.IsUseBulbTimer)
                             {
                                 DriveCbxItem_Int.Visibility = Visibility.Collapsed;
                                 DriveCbxItem_IntMulti.Visibility = Visibility.Collapsed;
@@ -432,7 +433,7 @@ namespace RemoteAssistant
                                 UnchangeableTvLabel.Content = "";
 
                                 //撮影中は設定しない
-                                if (_mtpDevice.ExposureMode == 20 && !_isInitiateCaptureFromApp)
+                                if (_mtpDevice.ExposureMode == (int)ExpMode.AstroTracer && !_isInitiateCaptureFromApp)
                                 {
                                     // The limit is truncated to whole seconds by the int cast.
                                     TimeSpan apptimer = new TimeSpan(0, 0, 0, (int)_mtpDevice.AstroTracerTimeLimit);
@@ -475,7 +476,7 @@ namespace RemoteAssistant
                             // the rest of this pass.
                             ExpModeImg.Source = LsExpModeImages[_mtpDevice.ExposureMode];
                             // Exposure modes 1 and 6 show no program-mode image.
-                            if (_mtpDevice.ExposureMode == 1 || _mtpDevice.ExposureMode == 6)
+                            if (_mtpDevice.ExposureMode == (int)LSModeDial.Program || _mtpDevice.ExposureMode == (int)LSModeDial.Cals)
                             {
                                 LsProgModeImg.Source = null;
                             }
@@ -487,19 +488,19 @@ namespace RemoteAssistant
                             // can run in the middle of this handler before the image size items
                             // are rebuilt.
                             DoEvents();
-                            if (_mtpDevice.ExposureMode == 6)
+                            if (_mtpDevice.ExposureMode == (int)LSModeDial.Cals)
                             {
                                 // Exposure mode 6 gets image-size item set 2. Every other mode
                                 // gets set 1.
-                                ImageSizeCbiSetting(2);
+                                ImageSizeCbiSetting(ImgSizeCbxMode.LS_Cals);
                             }
                             else
                             {
-                                ImageSizeCbiSetting(1);
+                                ImageSizeCbiSetting(ImgSizeCbxMode.LS_Norm);
                             }
                             // Program mode 32 offers only the fixed focus item. All other program
                             // modes offer the macro and pan-focus items instead.
-                            if (_mtpDevice.ProgMode == 32)
+                            if (_mtpDevice.ProgMode == (int)LSProgMode.Firefighting)
                             {
                                 CbiFixed.Visibility = Visibility.Visible;
                                 CbiMacro.Visibility = Visibility.Collapsed;
@@ -515,12 +516,12 @@ namespace RemoteAssistant
                             }
                             // Program mode 35 disables both zoom and focus settings. Mode 41
                             // disables only focus settings.
-                            if (_mtpDevice.ProgMode == 35)
+                            if (_mtpDevice.ProgMode == (int)LSProgMode.ZoomMacro)
                             {
                                 ZoomGrpBx.IsEnabled = false;
                                 LSFocusSettingPanel.IsEnabled = false;
                             }
-                            else if (_mtpDevice.ProgMode == 41)
+                            else if (_mtpDevice.ProgMode == (int)LSProgMode.DOFComposite)
                             {
                                 LSFocusSettingPanel.IsEnabled = false;
                             }
@@ -540,7 +541,7 @@ namespace RemoteAssistant
                             // The motion bracket drive items are shown for exposure mode 4 when
                             // the body supports Tv bracketing. Remote variants are added only for
                             // the model prefix tested here.
-                            if (_mtpDevice.IsTvBracketSupport && _mtpDevice.ExposureMode == 4)
+                            if (_mtpDevice.IsTvBracketSupport && _mtpDevice.ExposureMode == (int)ExpMode.Tv)
                             {
                                 DriveCbxItem_MotionBracket.Visibility = Visibility.Visible;
                                 DriveCbxItem_MotionBktSelf.Visibility = Visibility.Visible;
@@ -556,7 +557,7 @@ namespace RemoteAssistant
                                 // For the same model prefix, exposure modes 13 and 14 also show
                                 // the full motion bracket set. This holds even without the Tv
                                 // bracket support flag.
-                                if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III) && (_mtpDevice.ExposureMode == 13 || _mtpDevice.ExposureMode == 14))
+                                if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III) && (_mtpDevice.ExposureMode == (int)ExpMode.TAv || _mtpDevice.ExposureMode == (int)ExpMode.TAv_Lens))
                                 {
                                     DriveCbxItem_MotionBracket.Visibility = Visibility.Visible;
                                     DriveCbxItem_MotionBktSelf.Visibility = Visibility.Visible;
@@ -577,7 +578,7 @@ namespace RemoteAssistant
                             // Depth-of-field bracket items follow the same pattern, using Av
                             // bracket support and exposure mode 5. The model-specific extra case
                             // is mode 13 only.
-                            if (_mtpDevice.IsAvBracketSupport && _mtpDevice.ExposureMode == 5)
+                            if (_mtpDevice.IsAvBracketSupport && _mtpDevice.ExposureMode == (int)ExpMode.Av)
                             {
                                 DriveCbxItem_DOFBracket.Visibility = Visibility.Visible;
                                 DriveCbxItem_DOFBktSelf.Visibility = Visibility.Visible;
@@ -588,7 +589,7 @@ namespace RemoteAssistant
                                     DriveCbxItem_DOFBktRemote3sec.Visibility = Visibility.Visible;
                                 }
                             }
-                            else if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III) && _mtpDevice.ExposureMode == 13)
+                            else if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III) && _mtpDevice.ExposureMode == (int)ExpMode.TAv)
                             {
                                 DriveCbxItem_DOFBracket.Visibility = Visibility.Visible;
                                 DriveCbxItem_DOFBktSelf.Visibility = Visibility.Visible;
@@ -608,7 +609,7 @@ namespace RemoteAssistant
                             // Bulb-type modes hide the Tv and exposure-compensation combos and set
                             // _isBulb and _fixefTvValue. Later Tv refresh steps test these flags
                             // and leave the shutter speed display alone.
-                            if (_mtpDevice.ExposureMode == 9 || _mtpDevice.ExposureMode == 12 || _mtpDevice.ExposureMode == 20) 
+                            if (_mtpDevice.ExposureMode == (int)ExpMode.B || _mtpDevice.ExposureMode == (int)ExpMode.B_Lens || _mtpDevice.ExposureMode == (int)ExpMode.AstroTracer) 
                             { 
                                 ShutterSpeedCbx.Visibility = Visibility.Hidden;
                                 _fixefTvValue = true;
@@ -649,7 +650,7 @@ namespace RemoteAssistant
                                 DriveCbxItem_BracketRemote3sec.Visibility = Visibility.Collapsed;
 
                             }
-                            else if (_mtpDevice.ExposureMode == 18)
+                            else if (_mtpDevice.ExposureMode == (int)ExpMode.LS)
                             {
                                 DriveCbxItem_ContH.Visibility = Visibility.Collapsed;
                                 DriveCbxItem_ContL.Visibility = Visibility.Collapsed;
@@ -754,7 +755,7 @@ namespace RemoteAssistant
                     // All refreshes in this branch apply to any model string other than the exact
                     // value "645D". That model takes the else branch, which only syncs combo
                     // indices and labels.
-                    if (_mtpDevice.Model != "645D") //「機種依存」
+                    if (_mtpDevice.Model != Defines.MODEL_645D) //「機種依存」
                     {
                         if (_mtpDevice.IsAvChangeable)
                         {
@@ -798,7 +799,7 @@ namespace RemoteAssistant
                             UnchangeableTv.Visibility = Visibility.Hidden;
                             // Exposure mode 18 never pushes the camera's Tv index into the combo,
                             // because its Tv is shown as fixed text.
-                            if (!_IsTvModifing && ShutterSpeedCbx.SelectedIndex != _mtpDevice.TvCurrentIndex && !(_mtpDevice.ExposureMode == 18))
+                            if (!_IsTvModifing && ShutterSpeedCbx.SelectedIndex != _mtpDevice.TvCurrentIndex && !(_mtpDevice.ExposureMode == (int)ExpMode.LS))
                             {
                                 ShutterSpeedCbx.SelectedIndex = _mtpDevice.TvCurrentIndex;
                             }
@@ -891,7 +892,7 @@ namespace RemoteAssistant
                         // In the "645D" branch the fixed labels are refreshed together with their
                         // combos. Each label copies the combo's text or the device text, so it
                         // shows the value just selected.
-                        if (!_IsTvModifing && ShutterSpeedCbx.SelectedIndex != _mtpDevice.TvCurrentIndex && !(_mtpDevice.ExposureMode == 18) && !_isBulb)
+                        if (!_IsTvModifing && ShutterSpeedCbx.SelectedIndex != _mtpDevice.TvCurrentIndex && !(_mtpDevice.ExposureMode == (int)ExpMode.LS) && !_isBulb)
                         {
                             ShutterSpeedCbx.SelectedIndex = _mtpDevice.TvCurrentIndex;
                             UnchangeableTvLabel.Content = _mtpDevice.TvText;
@@ -979,7 +980,7 @@ namespace RemoteAssistant
                             }
 
                             //WB色温度処理
-                            if (WBModeCbx.SelectedIndex >= WBModeLUT.InternalToNominal[12] && WBModeCbx.SelectedIndex <= WBModeLUT.InternalToNominal[14])
+                            if (WBModeCbx.SelectedIndex >= WBModeLUT.InternalToNominal[WhiteBalanceMode.ColorTemp1] && WBModeCbx.SelectedIndex <= WBModeLUT.InternalToNominal[WhiteBalanceMode.ColorTemp3])
                             {
                                 WBColorTempBtn.IsEnabled = true;
                                 LastColorTemp = _mtpDevice.CurrentColorTemperature;
@@ -1026,7 +1027,7 @@ namespace RemoteAssistant
                                 LastLSFocusSetting = _mtpDevice.LSFocusModeIndex;
                             }
                             // Fine-tune focus is enabled only for LS focus mode index 5.
-                            if (_mtpDevice.LSFocusModeIndex == 5)
+                            if (_mtpDevice.LSFocusModeIndex == (int)LSFocusModeVal.Manual)
                             {
                                 LSFocusFineTunePanel.IsEnabled = true;
                             }
@@ -1098,7 +1099,7 @@ namespace RemoteAssistant
                     // The "645D" model uses the older format image set. Formats 1 and 3 show no
                     // size or quality icons. SD1 clears the image sources, while SD2 hides its
                     // images instead.
-                    if (_mtpDevice.Model == "645D")
+                    if (_mtpDevice.Model == Defines.MODEL_645D)
                     {
                         SD1FmtImg.Source = FormatImages[_mtpDevice.SD1Format];
                         SD2FmtImg.Source = FormatImages[_mtpDevice.SD2Format];
@@ -1357,7 +1358,7 @@ namespace RemoteAssistant
 
                             if (_mtpDevice.CamCompositionAdjLimX == cmpAdjX) //画面端では押せないように
                             {
-                                if (cmpAdjDirX == 1) //左方向変更可能の場合
+                                if (cmpAdjDirX == CmpAdjDir.left) //左方向変更可能の場合
                                 {
                                     CompositionAdjLeftBtn.IsEnabled = false;
                                 }
@@ -1376,7 +1377,7 @@ namespace RemoteAssistant
                             // down.
                             if (_mtpDevice.CamCompositionAdjLimY == cmpAdjY) //画面端では押せないように
                             {
-                                if (cmpAdjDirY == 2) //下方向変更可能の場合
+                                if (cmpAdjDirY == CmpAdjDir.up) //下方向変更可能の場合
                                 {
                                     CompositionAdjUpBtn.IsEnabled = false;
                                 }
@@ -1403,7 +1404,7 @@ namespace RemoteAssistant
                                 CompositionAdjRPlusBtn.IsEnabled = true;
                                 CompositionAdjRMinusBtn.IsEnabled = true;
                             }
-                            else if (cmpAdjDirR == 5)  //回転プラス可能の場合
+                            else if (cmpAdjDirR == CmpAdjDir.counterclockwise)  //回転プラス可能の場合
                             {
                                 CompositionAdjRPlusBtn.IsEnabled = false;
                             }

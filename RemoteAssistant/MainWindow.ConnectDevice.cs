@@ -82,7 +82,7 @@ namespace RemoteAssistant
                 // is treated as connectable.
                 switch (supportType)
                 {
-                    case 0: // PENTAXのカメラ無し
+                    case CameraSupportLevel.NotPentaxCamera: // PENTAXのカメラ無し
                         MessageTextBlock.Inlines.Clear();
                         if (msgSw)
                         {
@@ -90,12 +90,12 @@ namespace RemoteAssistant
                         }
                         return;
 
-                    case 1: // 3Dカメラ
+                    case CameraSupportLevel.NotSupportedCamera: // 3Dカメラ
                         MessageTextBlock.Inlines.Clear();
                         MessageTextBlock.Inlines.Add(RemoteAssistant.Properties.Resources.TbxNotSupported);
                         return;
 
-                    case 2: // 未サポート
+                    case CameraSupportLevel.NotSupportedFWVersion: // 未サポート
                         MessageTextBlock.Inlines.Clear();
                         MessageTextBlock.Inlines.Add(RemoteAssistant.Properties.Resources.TbxNotSupportedFwVer);
                         return;
@@ -153,7 +153,7 @@ namespace RemoteAssistant
 
                 // The result code is read from the primary device even when it was the sub unit
                 // that threw.
-                if (result == 0xA005)
+                if (result == MtpResCode.NotSupportedMovieMode)
                 {
                     MessageTextBlock.Inlines.Clear();
                     MessageTextBlock.Inlines.Add(RemoteAssistant.Properties.Resources.TbxMovieMode);
@@ -244,7 +244,7 @@ namespace RemoteAssistant
                 FileFormatCbx.Visibility = Visibility.Collapsed;
                 GbxTransferFormat.Visibility = Visibility.Collapsed;
                 LsProgModeLbl.Visibility = Visibility.Visible;
-                ChangeMainWindowState(0);
+                ChangeMainWindowState((int)AppWindowSizeState.Normal);
                 ResizeBtn.Visibility = Visibility.Collapsed;
             }
             else
@@ -274,7 +274,7 @@ namespace RemoteAssistant
                 }
 
                 // DriveCbxComboBoxに追加を行う機種の判定をさせます
-                if (_mtpDevice.Model.StartsWith("PENTAX 645Z"))
+                if (_mtpDevice.Model.StartsWith(Defines.MODEL_645Z))
                 {
                     // The 645Z hides the combined mirror-up modes and the newer timer and remote
                     // continuous modes, and it is the only branch that shows TIFF. The else branch
@@ -373,11 +373,11 @@ namespace RemoteAssistant
                     else
                     {
                         WinCntxItemExpand.Visibility = Visibility.Hidden;
-                        ChangeMainWindowState(0);
+                        ChangeMainWindowState((int)AppWindowSizeState.Normal);
                     }
 
                     // ピント確認機能
-                    if (_mtpDevice.Model.StartsWith("PENTAX K-3 Mark III"))
+                    if (_mtpDevice.Model.StartsWith(Defines.MODEL_K_3III))
                     {
                         Lvx2xCbi.Visibility = Visibility.Hidden;
                     }
@@ -399,7 +399,7 @@ namespace RemoteAssistant
                     DriveCbxItem_StarStream.Visibility = Visibility.Visible;
 
                     // KPはレリーズボタンからのリモートとレリーズ優先かを選べるようになったので、reMU撤去　2018/1/21
-                    if (_mtpDevice.Model.StartsWith("PENTAX KP"))
+                    if (_mtpDevice.Model.StartsWith(Defines.MODEL_KP))
                     {
                         DriveCbxItem_BracketRemote.Visibility = Visibility.Hidden;
                         DriveCbxItem_Remote.Visibility = Visibility.Hidden;
@@ -470,20 +470,20 @@ namespace RemoteAssistant
                     CICbxItem_Flat.Visibility = Visibility.Visible;
                     // "PENTAX K-3" is matched exactly, so a name that only starts with it, such as
                     // "PENTAX K-3 Mark III", falls through to the later branches.
-                    if (_mtpDevice.Model == "PENTAX K-3")
+                    if (_mtpDevice.Model == Defines.MODEL_K_3)
                     {
                         CICbxItemAutoSelect.Visibility = Visibility.Hidden;
                         CamFocusAssistExtractCbi.Visibility = Visibility.Hidden;
                         Lvz10xCbi.Visibility = Visibility.Visible;
                         Lvz16xCbi.Visibility = Visibility.Hidden;
                     }
-                    else if (_mtpDevice.Model.StartsWith("PENTAX K-1"))
+                    else if (_mtpDevice.Model.StartsWith(Defines.MODEL_FF))
                     {
                         CICbxItemAutoSelect.Visibility = Visibility.Visible;
                         CamFocusAssistExtractCbi.Visibility = Visibility.Hidden;
                         Lvz10xCbi.Visibility = Visibility.Visible;
                     }
-                    else if (_mtpDevice.Model == "PENTAX K-3 Mark III Monochrome")
+                    else if (_mtpDevice.Model == Defines.MODEL_K_3III_MONO)
                     {
                         CICbxItemAutoSelect.Visibility = Visibility.Hidden;
                         CICbxItemVivid.Visibility = Visibility.Hidden;
@@ -530,7 +530,7 @@ namespace RemoteAssistant
                 // The flash white balance item is only hidden here and is never made visible
                 // again, so once another model has hidden it, it stays hidden after reconnecting a
                 // 645Z or a K-3.
-                if (!_mtpDevice.Model.StartsWith("PENTAX 645Z") && _mtpDevice.Model != "PENTAX K-3")
+                if (!_mtpDevice.Model.StartsWith(Defines.MODEL_645Z) && _mtpDevice.Model != Defines.MODEL_K_3)
                 {
                     WBCbxItemFlash.Visibility = Visibility.Hidden;  //645D,K-3以外はフラッシュ無し
                 }
@@ -584,7 +584,7 @@ namespace RemoteAssistant
 
                 // カードとの組み合わせで画像形式の選択肢を調整及び表示
                 // M9変型判定後にやる
-                ImageSizeCbiSetting(1);
+                ImageSizeCbiSetting(ImgSizeCbxMode.LS_Norm);
             }
 
             // A state of 0 unchecks the slot. On L.S the slot stays enabled, so that the forced-on
@@ -622,7 +622,7 @@ namespace RemoteAssistant
 
             // This compares the exact model string "645D". Every other model uses the newer
             // card-state image arrays, indexed by Sd1CardState and Sd2CardState.
-            if (_mtpDevice.Model == "645D")
+            if (_mtpDevice.Model == Defines.MODEL_645D)
             {
                 SD1Img.Source = SD1Images[_mtpDevice.SD1State]; //[Status]SD Card Status表示
                 SD2Img.Source = SD2Images[_mtpDevice.SD2State];

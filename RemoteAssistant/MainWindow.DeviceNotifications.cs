@@ -223,7 +223,7 @@ namespace RemoteAssistant
                     // value the device reports must have an entry in LsExpModeImages,
                     // MovieExpModeImages and ExpModeImages.
                     ExpModeImg.Source = LsExpModeImages[_mtpDevice.ExposureMode];
-                    if (_mtpDevice.ExposureMode == 3 || _mtpDevice.ExposureMode == 4)
+                    if (_mtpDevice.ExposureMode == (int)LSModeDial.User1 || _mtpDevice.ExposureMode == (int)LSModeDial.User2)
                     {
                         LsUserMovieLbl.Visibility = Visibility.Visible;
                     }
@@ -270,7 +270,7 @@ namespace RemoteAssistant
                 // For K-1 models live view is turned off and disabled in movie mode, and every
                 // live-view overlay is hidden; the still-mode branch only re-enables the button
                 // and leaves it unchecked.
-                if (_mtpDevice.Model.StartsWith("PENTAX K-1"))
+                if (_mtpDevice.Model.StartsWith(Defines.MODEL_FF))
                 {
                     LiveViewBtn.IsChecked = false;                          // LiveViewボタン押下解除
                     LiveViewBtn.IsEnabled = false;                          // LiveViewボタン無効化
@@ -330,7 +330,7 @@ namespace RemoteAssistant
                     FileFormatCbx.Visibility = Visibility.Visible;                  // 静止画記録ファイル形式Cb表示
                     DriveModeCbx.Visibility = Visibility.Visible;                   // ドライブモードCb
                     CompositionAdjTi.IsEnabled = true;                              // コンポジション調整有効化
-                    if (_mtpDevice.Model.StartsWith("PENTAX K-1"))
+                    if (_mtpDevice.Model.StartsWith(Defines.MODEL_FF))
                     {
                         LiveViewBtn.IsEnabled = true;                               // LiveViewボタン有効化
                     }

@@ -199,7 +199,7 @@ namespace RemoteAssistant
             SD2WritingModeChk.IsEnabled = true;
 
             // The image size combo box items go back to the setting for index 0.
-            ImageSizeCbiSetting(0);
+            ImageSizeCbiSetting(ImgSizeCbxMode.SLR);
 
             AFAreaBdr.Visibility = System.Windows.Visibility.Hidden;
             LiveViewBtn.IsChecked = false;
@@ -302,8 +302,8 @@ namespace RemoteAssistant
             if (SD1WritingModeChk.IsChecked.Value) {
                 // For the 645D model, any SD1State above zero is accepted. Every other model needs
                 // Sd1CardState to equal exactly 4.
-                if ((_mtpDevice.Model != "645D" && _mtpDevice.Sd1CardState == 4) || 
-                    (_mtpDevice.Model == "645D" && _mtpDevice.SD1State > 0)) 
+                if ((_mtpDevice.Model != Defines.MODEL_645D && _mtpDevice.Sd1CardState == 4) || 
+                    (_mtpDevice.Model == Defines.MODEL_645D && _mtpDevice.SD1State > 0)) 
                 {
                     // SDにアクセスする設定で、カードが接続されている場合
                     if (_mtpDevice.SD1Activity) {
@@ -344,8 +344,8 @@ namespace RemoteAssistant
             }
 
             if (SD2WritingModeChk.IsChecked.Value) {
-                if ((_mtpDevice.Model != "645D" && _mtpDevice.Sd2CardState == 4) || 
-                    (_mtpDevice.Model == "645D" && _mtpDevice.SD2State > 0)) 
+                if ((_mtpDevice.Model != Defines.MODEL_645D && _mtpDevice.Sd2CardState == 4) || 
+                    (_mtpDevice.Model == Defines.MODEL_645D && _mtpDevice.SD2State > 0)) 
                 {
                     // SDにアクセスする設定で、カードが接続されている場合
                     if (_mtpDevice.SD2Activity) {

@@ -46,8 +46,8 @@ namespace RemoteAssistant {
       AppOptions.CurrentSetting.ShowApertureFixBtn = Settings.Default.ShowApertureFixBtn;
       // State 1 is the only saved window state restored here; any other value leaves the window as
       // it opens.
-      if (Settings.Default.MainWindowState == 1) {
-        ChangeMainWindowState(1); }
+      if (Settings.Default.MainWindowState == (int)AppWindowSizeState.Middle) {
+        ChangeMainWindowState((int)AppWindowSizeState.Middle); }
       try {
         RegistryKey localMachineReg;
         // The 64-bit registry view is read on 64-bit Windows so the lookup does not land in the
@@ -171,9 +171,9 @@ namespace RemoteAssistant {
       var h = _lvSizeRatio * _mtpDevice.LVActiveHeight;
       // A TypeOfLVGrid outside 0-2 draws nothing and leaves the previous grid children in place.
       switch (AppOptions.CurrentSetting.TypeOfLVGrid) {
-        case 0:createLVGrid1((int) w, (int) h); 
+        case Defines.GridTypeNormal:createLVGrid1((int) w, (int) h); 
           break;
-        case 1:
+        case Defines.GridTypeGoldenSection:
           // Below a width/height ratio of 1.4 (for example 4:3 = 1.33) the ratio-based grid is
           // drawn; wider frames (3:2 = 1.5) use the 13-part grid. A zero height gives an infinite
           // or NaN ratio, which fails this test and falls through to createLVGrid4.
@@ -183,7 +183,7 @@ namespace RemoteAssistant {
             createLVGrid4((int) w, (int) h);
           }
           break;
-        case 2:
+        case Defines.GridTypeScale:
           createLVGrid3((int) w, (int) h);
           break;
       }

@@ -103,7 +103,7 @@ namespace RemoteAssistant
 					LVPanelRotation.Angle = 0;
 					LVImageRotation.Angle = 0;
 					PostViewMargin.Left = 286;
-					if (MainWindow01.Width == 1384)
+					if (MainWindow01.Width == Defines.WideWindowWidth)
 					{
 						PostViewMargin.Top = 764;
 					}
@@ -115,7 +115,7 @@ namespace RemoteAssistant
 				case (int)LvRotationKind.PORTRAIT:
 					LVPanelRotation.Angle = 90;
 					LVImageRotation.Angle = 0;
-					if (MainWindow01.Width == 1384)
+					if (MainWindow01.Width == Defines.WideWindowWidth)
 					{
 						PostViewMargin.Left = 1014;
 					}
@@ -129,7 +129,7 @@ namespace RemoteAssistant
 					LVPanelRotation.Angle = 0;
 					LVImageRotation.Angle = 180;
 					PostViewMargin.Left = 286;
-					if (MainWindow01.Width == 1384)
+					if (MainWindow01.Width == Defines.WideWindowWidth)
 					{
 						PostViewMargin.Top = 764;
 					}
@@ -141,7 +141,7 @@ namespace RemoteAssistant
 				case (int)LvRotationKind.PORTRAIT_180:
 					LVPanelRotation.Angle = 90;
 					LVImageRotation.Angle = 180;
-					if (MainWindow01.Width == 1384)
+					if (MainWindow01.Width == Defines.WideWindowWidth)
 					{
 						PostViewMargin.Left = 1014;
 					}
@@ -715,7 +715,7 @@ namespace RemoteAssistant
 			this.DriveModeCbx.IsEnabled= IsEnabled;
 			// White balance and custom image stay disabled in exposure mode 21, whatever IsEnabled
 			// is.
-			this.WBModeCbx.IsEnabled = this.CIModeCbx.IsEnabled = (this._mtpDevice.ExposureMode != 21 && IsEnabled);
+			this.WBModeCbx.IsEnabled = this.CIModeCbx.IsEnabled = (this._mtpDevice.ExposureMode != (int)ExpMode.SA_Auto && IsEnabled);
 
 			if (_mtpDevice.IsLS)
 			{
@@ -751,7 +751,7 @@ namespace RemoteAssistant
 			this.GreenBtn.IsEnabled = IsEnabled;
 			// A 284-wide window is the electronic telescope layout, where the live view button is
 			// left as it is.
-			if (MainWindow01.Width == 284)
+			if (MainWindow01.Width == Defines.NarrowWindowWidth)
 			{
 				; // 電子望遠鏡だったら何もしない
 			}
@@ -776,7 +776,7 @@ namespace RemoteAssistant
 
 			// With GPS on in bulb mode, the shutter button stays disabled even when the other
 			// controls are enabled.
-			if ((LastGPSStatus == (int)(ModeEnableInfo.GPSState >> 7)) && (_mtpDevice.ExposureMode == ExpMode.B))
+			if ((LastGPSStatus == (int)(ModeEnableInfo.GPSState >> 7)) && (_mtpDevice.ExposureMode == (int)ExpMode.B))
 			{
 				ShutterBtn.IsEnabled = false;
 			}
@@ -864,7 +864,7 @@ namespace RemoteAssistant
 							// A removal broadcast can come from any USB device. The connection is
 							// dropped only if this camera no longer answers a device-info request
 							// with 0x2001; any other result counts as gone.
-							if (_mtpDevice.MtpGetDeviceInfo(out deviceInfo) != 0x2001) // OK, else NG
+							if (_mtpDevice.MtpGetDeviceInfo(out deviceInfo) != MtpResCode.Ok) // OK, else NG
 							{
 								DisconnectDevice();
 								MessageTextBlock.Inlines.Clear();

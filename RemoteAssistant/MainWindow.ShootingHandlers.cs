@@ -172,11 +172,11 @@ namespace RemoteAssistant
             }
             // Drive modes 7 and 8 add an extra wait of 12 or 2 ticks before the countdown. Other
             // modes leave _selfTimerWait as it is.
-            if (_mtpDevice.DriveModeNew == 7)
+            if (_mtpDevice.DriveModeNew == (int)NewDriveMode.SelfTimer_12sec)
             {
                 _selfTimerWait = 12;
             }
-            else if (_mtpDevice.DriveModeNew == 8)
+            else if (_mtpDevice.DriveModeNew == (int)NewDriveMode.SelfTimer_2sec)
             {
                 _selfTimerWait = 2;
             }
@@ -191,7 +191,7 @@ namespace RemoteAssistant
             }
             // -1 for both values stops the timer without disposing of it, so StartBulbTimer can
             // restart it.
-            ExposureTimer.Change(-1, -1);
+            ExposureTimer.Change(Timeout.Infinite, Timeout.Infinite);
             _isBulbTimerStarted = false;
             TSBulbTime = Properties.Settings.Default.DefaultBulbTime;
             RaiseBulbTimerTicked();
@@ -383,7 +383,7 @@ namespace RemoteAssistant
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
             // Direction code 2 moves up, 3 down, 1 left, 0 right, 5 counterclockwise, 4 clockwise
             // and 6 resets. The camera returns the resulting direction and amount.
-            switch (_mtpDevice.CompositionAdjustment(2, 1, out bDir, out bAmt))
+            switch (_mtpDevice.CompositionAdjustment(CmpAdjDir.up, 1, out bDir, out bAmt))
             {
                 case MtpResCode.Ok:
                     if (!CompositionAdjDownBtn.IsEnabled) CompositionAdjDownBtn.IsEnabled = true;
@@ -402,7 +402,7 @@ namespace RemoteAssistant
 
             if (bAmt == 0)
                 AdjustGuideYImg.Source = AdjustGuideYImages[0];
-            else if (bDir == 2)
+            else if (bDir == CmpAdjDir.up)
                 AdjustGuideYImg.Source = AdjustGuideYImages[1];
             else
                 AdjustGuideYImg.Source = AdjustGuideYImages[2];
@@ -414,7 +414,7 @@ namespace RemoteAssistant
         private void CompositionAdjDownBtn_Click(object sender, RoutedEventArgs e)//下
         {
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
-            switch (_mtpDevice.CompositionAdjustment(3, 1, out bDir, out bAmt))
+            switch (_mtpDevice.CompositionAdjustment(CmpAdjDir.down, 1, out bDir, out bAmt))
             {
                 case MtpResCode.Ok:
                     if (!CompositionAdjUpBtn.IsEnabled) CompositionAdjUpBtn.IsEnabled = true;
@@ -429,7 +429,7 @@ namespace RemoteAssistant
 
             if (bAmt == 0)
                 AdjustGuideYImg.Source = AdjustGuideYImages[0];
-            else if (bDir == 2)
+            else if (bDir == CmpAdjDir.up)
                 AdjustGuideYImg.Source = AdjustGuideYImages[1];
             else
                 AdjustGuideYImg.Source = AdjustGuideYImages[2];
@@ -441,7 +441,7 @@ namespace RemoteAssistant
         private void CompositionAdjLeftBtn_Click(object sender, RoutedEventArgs e)//左
         {
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
-            switch (_mtpDevice.CompositionAdjustment(1, 1, out bDir, out bAmt))
+            switch (_mtpDevice.CompositionAdjustment(CmpAdjDir.left, 1, out bDir, out bAmt))
             {
                 case MtpResCode.Ok:
                     if (!CompositionAdjRightBtn.IsEnabled) CompositionAdjRightBtn.IsEnabled = true;
@@ -456,7 +456,7 @@ namespace RemoteAssistant
 
             if (bAmt == 0)
                 AdjustGuideXImg.Source = AdjustGuideXImages[0];
-            else if (bDir == 0)
+            else if (bDir == CmpAdjDir.right)
                 AdjustGuideXImg.Source = AdjustGuideXImages[1];
             else
                 AdjustGuideXImg.Source = AdjustGuideXImages[2];
@@ -468,7 +468,7 @@ namespace RemoteAssistant
         private void CompositionAdjRightBtn_Click(object sender, RoutedEventArgs e)//右
         {
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
-            switch (_mtpDevice.CompositionAdjustment(0, 1, out bDir, out bAmt))
+            switch (_mtpDevice.CompositionAdjustment(CmpAdjDir.right, 1, out bDir, out bAmt))
             {
                 case MtpResCode.Ok:
                     if (!CompositionAdjLeftBtn.IsEnabled) CompositionAdjLeftBtn.IsEnabled = true;
@@ -483,7 +483,7 @@ namespace RemoteAssistant
 
             if (bAmt == 0)
                 AdjustGuideXImg.Source = AdjustGuideXImages[0];
-            else if (bDir == 0)
+            else if (bDir == CmpAdjDir.right)
                 AdjustGuideXImg.Source = AdjustGuideXImages[1];
             else
                 AdjustGuideXImg.Source = AdjustGuideXImages[2];
@@ -496,7 +496,7 @@ namespace RemoteAssistant
         private void CompositionAdjRPlusBtn_Click(object sender, RoutedEventArgs e)//反時計回り
         {
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
-            switch (_mtpDevice.CompositionAdjustment(5, 1, out bDir, out bAmt))
+            switch (_mtpDevice.CompositionAdjustment(CmpAdjDir.counterclockwise, 1, out bDir, out bAmt))
             {
                 case MtpResCode.Ok:
                     if (!CompositionAdjRMinusBtn.IsEnabled) CompositionAdjRMinusBtn.IsEnabled = true;
@@ -519,7 +519,7 @@ namespace RemoteAssistant
                 CompositionAdjLeftBtn.IsEnabled = true;
                 CompositionAdjRightBtn.IsEnabled = true;
             }
-            else if (bDir == 4)
+            else if (bDir == CmpAdjDir.clockwise)
                 AdjustGuideRImg.Source = AdjustGuideRImages[1];
             else
                 AdjustGuideRImg.Source = AdjustGuideRImages[2];
@@ -531,14 +531,14 @@ namespace RemoteAssistant
             // further in the current direction is disabled.
             if (_mtpDevice.CamCompositionAdjLimX == cmpAdjX)
             {
-                if (cmpAdjDirX == 1)
+                if (cmpAdjDirX == CmpAdjDir.left)
                     CompositionAdjLeftBtn.IsEnabled = false;
                 else
                     CompositionAdjRightBtn.IsEnabled = false;
             }
             if (_mtpDevice.CamCompositionAdjLimY == cmpAdjY)
             {
-                if (cmpAdjDirY == 2)
+                if (cmpAdjDirY == CmpAdjDir.up)
                     CompositionAdjUpBtn.IsEnabled = false;
                 else
                     CompositionAdjDownBtn.IsEnabled = false;
@@ -548,7 +548,7 @@ namespace RemoteAssistant
         private void CompositionAdjRMinusBtn_Click(object sender, RoutedEventArgs e)//時計回り
         {
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
-            switch (_mtpDevice.CompositionAdjustment(4, 1, out bDir, out bAmt))
+            switch (_mtpDevice.CompositionAdjustment(CmpAdjDir.clockwise, 1, out bDir, out bAmt))
             {
                 case MtpResCode.Ok:
                     if (!CompositionAdjRPlusBtn.IsEnabled) CompositionAdjRPlusBtn.IsEnabled = true;
@@ -568,7 +568,7 @@ namespace RemoteAssistant
                 CompositionAdjLeftBtn.IsEnabled = true;
                 CompositionAdjRightBtn.IsEnabled = true;
             }
-            else if (bDir == 4)
+            else if (bDir == CmpAdjDir.clockwise)
                 AdjustGuideRImg.Source = AdjustGuideRImages[1];
             else
                 AdjustGuideRImg.Source = AdjustGuideRImages[2];
@@ -578,14 +578,14 @@ namespace RemoteAssistant
 
             if (_mtpDevice.CamCompositionAdjLimX == cmpAdjX)
             {
-                if (cmpAdjDirX == 1)
+                if (cmpAdjDirX == CmpAdjDir.left)
                     CompositionAdjLeftBtn.IsEnabled = false;
                 else
                     CompositionAdjRightBtn.IsEnabled = false;
             }
             if (_mtpDevice.CamCompositionAdjLimY == cmpAdjY)
             {
-                if (cmpAdjDirY == 2)
+                if (cmpAdjDirY == CmpAdjDir.up)
                     CompositionAdjUpBtn.IsEnabled = false;
                 else
                     CompositionAdjDownBtn.IsEnabled = false;
@@ -597,8 +597,8 @@ namespace RemoteAssistant
             byte bDir, bAmt;//bDir=方向、bAmt=量の戻り値へ渡すアドレス
             // The result of the reset is not checked. Local state is set to zero and direction 6
             // whatever the camera returns.
-            _mtpDevice.CompositionAdjustment(6, 0, out bDir, out bAmt);
-            cmpAdjDirX = cmpAdjDirY = cmpAdjDirR = 6;
+            _mtpDevice.CompositionAdjustment(CmpAdjDir.reset, 0, out bDir, out bAmt);
+            cmpAdjDirX = cmpAdjDirY = cmpAdjDirR = CmpAdjDir.reset;
             cmpAdjX = 0;
             cmpAdjY = 0;
             cmpAdjR = 0;
@@ -1003,7 +1003,7 @@ namespace RemoteAssistant
             if (!sw)
                 return saveFolder;//機能オフの場合指定フォルダに保存
 
-            if (rule == 0)
+            if (rule == Defines.EachSession)
             {
                 di = new DirectoryInfo(saveFolder);
                 DirectoryInfo[] mDri = di.GetDirectories(baseName + "*");

@@ -162,12 +162,12 @@ namespace RemoteAssistant
         private bool _useAppBulbTimerFlag = false;
         private bool _expStepFlg = false;
         private bool _isMovRec = false;
-        private int _mainWindowState = 0;
+        private int _mainWindowState = (int)AppWindowSizeState.Normal;
 
         // 構図補正の方向と量
-        private byte cmpAdjDirX = 6;
-        private byte cmpAdjDirY = 6;
-        private byte cmpAdjDirR = 6;
+        private byte cmpAdjDirX = CmpAdjDir.reset;
+        private byte cmpAdjDirY = CmpAdjDir.reset;
+        private byte cmpAdjDirR = CmpAdjDir.reset;
         private byte cmpAdjX = 0;
         private byte cmpAdjY = 0;
         private byte cmpAdjR = 0;

@@ -45,11 +45,11 @@ namespace RemoteAssistant
             // Per session is stored as 0. Anything else stores 1, per date.
             if (rbtSession.IsChecked == true)
             {
-                AppOptions.CurrentSetting.RuleOfCreateSubFolder = 0;
+                AppOptions.CurrentSetting.RuleOfCreateSubFolder = Defines.EachSession;
             }
             else
             {
-                AppOptions.CurrentSetting.RuleOfCreateSubFolder = 1;
+                AppOptions.CurrentSetting.RuleOfCreateSubFolder = Defines.EachDate;
             }
 
             // Only OK makes the edited copy current. Cancel leaves the original setting untouched.
@@ -90,7 +90,7 @@ namespace RemoteAssistant
 
 
             // Any value other than 0 shows as per date.
-            if (AppOptions.CurrentSetting.RuleOfCreateSubFolder == 0)
+            if (AppOptions.CurrentSetting.RuleOfCreateSubFolder == Defines.EachSession)
             {
                 rbtSession.IsChecked = true;
             }
