@@ -342,24 +342,24 @@ namespace RemoteAssistant
         {
             if (this.LargePostViewImage.Source == null) return;  // 画像がない場合は処理不要
             if (this.FitButton.IsChecked == false) return;       // Fitモードでない場合も処理不要
-            double normalFittingRatio;
-            double rotatedFittingRatio;
+            double widthFittingRatio;
+            double heightFittingRatio;
             double minMagnification;
             // At 90° or 270° the image shows with width and height swapped, so each viewport side
             // is compared with the opposite source side.
             if (this._portraitDir)
             {
-                normalFittingRatio  = this.LPVScrollViewer.ViewportWidth / this.LargePostViewImage.Source.Height;
-                rotatedFittingRatio = this.LPVScrollViewer.ViewportHeight / this.LargePostViewImage.Source.Width;
+                widthFittingRatio = this.LPVScrollViewer.ViewportWidth / this.LargePostViewImage.Source.Height;
+                heightFittingRatio = this.LPVScrollViewer.ViewportHeight / this.LargePostViewImage.Source.Width;
             }
             else
             {
-                normalFittingRatio  = this.LPVScrollViewer.ViewportWidth / this.LargePostViewImage.Source.Width;
-                rotatedFittingRatio = this.LPVScrollViewer.ViewportHeight / this.LargePostViewImage.Source.Height;
+                widthFittingRatio = this.LPVScrollViewer.ViewportWidth / this.LargePostViewImage.Source.Width;
+                heightFittingRatio = this.LPVScrollViewer.ViewportHeight / this.LargePostViewImage.Source.Height;
             }
             // The smaller ratio is used so the whole image fits in both directions. E.g. viewport
             // 800x550 and source 1600x1200 give 0.5 and about 0.458, so about 45.83% is shown.
-            minMagnification = (normalFittingRatio < rotatedFittingRatio) ? normalFittingRatio : rotatedFittingRatio;
+            minMagnification = (widthFittingRatio < heightFittingRatio) ? widthFittingRatio : heightFittingRatio;
             // 数値表示
             this._isCbxTextReplacing = true;
             this.ImageMagnificationCbx.Text = minMagnification.ToString("#.##%");
@@ -382,10 +382,10 @@ namespace RemoteAssistant
             const int WM_SIZE = 5;  // 最大化・最小化・サイズ変更時のメッセージID
             if (msg == WM_SIZE)
             {
-                int flags = wParam.ToInt32();
+                int sizeType = wParam.ToInt32();
                 // Only wParam 0 (a plain resize) refits. Maximize and minimize carry other wParam
                 // values and are skipped here.
-                if (flags == 0)  // 最大化・最小化でなければ
+                if (sizeType == Defines.SIZE_RESTORED)  // 最大化・最小化でなければ
                 {
                     RecalcFittingMagnification();
                 }
