@@ -18,7 +18,7 @@ namespace RemoteAssistant
             // Starts true, but every path that reads it first reassigns it, so this initial value
             // never decides anything. It ends up true when the camera's state rules out PC live
             // view and the setting controls.
-            bool temporary_failure_measure = true;
+            bool inhibitOperation = true;
 
             if (IsConnected == false) //切断状態の場合は何もしない
             {
@@ -309,25 +309,25 @@ namespace RemoteAssistant
                         // support, or when no writable slot exists. That means SD1 writing is
                         // disabled and SD2 is either absent or disabled too. The non-short-circuit
                         // | and & evaluate every operand.
-                        temporary_failure_measure = _mtpDevice.IsMovieSupported == false || !(SD1WritingModeChk.IsEnabled | (_mtpDevice.IsDualSlot & SD2WritingModeChk.IsEnabled));
+                        inhibitOperation = _mtpDevice.IsMovieSupported == false || !(SD1WritingModeChk.IsEnabled | (_mtpDevice.IsDualSlot & SD2WritingModeChk.IsEnabled));
                     }
                     else
                     {
                         // In still mode, controls are locked during interval mode, drive modes 15
                         // or 22, noise reduction, or graduated ND processing.
-                        temporary_failure_measure = _mtpDevice.IsIntervalMode | _mtpDevice.DriveModeNew == (int)NewDriveMode.MultiExposureContinuous | _mtpDevice.DriveModeNew == (int)NewDriveMode.SelfTimerContinuous;
-                        temporary_failure_measure |= _mtpDevice.IsNoiseReducing;
-                        temporary_failure_measure |= _mtpDevice.IsGradNDProcessing;
+                        inhibitOperation = _mtpDevice.IsIntervalMode | _mtpDevice.DriveModeNew == (int)NewDriveMode.MultiExposureContinuous | _mtpDevice.DriveModeNew == (int)NewDriveMode.SelfTimerContinuous;
+                        inhibitOperation |= _mtpDevice.IsNoiseReducing;
+                        inhibitOperation |= _mtpDevice.IsGradNDProcessing;
                     }
 
                     // Program mode 33 locks controls regardless of the other conditions.
                     if (_mtpDevice.ProgMode == (int)LSProgMode.SkewCorrection)
                     {
-                        temporary_failure_measure |= true;
+                        inhibitOperation |= true;
                     }
                     // When locking, live view is torn down only on the first pass that sets
                     // IsOperationInhibited. Later passes just keep the controls disabled.
-                    if (temporary_failure_measure)    //LVモード中の場合はLVモードを解除 UPDATE 2016.6.29
+                    if (inhibitOperation)    //LVモード中の場合はLVモードを解除 UPDATE 2016.6.29
                     {
                         if (IsOperationInhibited == false)
                         {

@@ -709,38 +709,38 @@ namespace RemoteAssistant
 		/// <summary>
 		/// 撮影設定が出来ない場合に、コントロールをdisableにする。
 		/// </summary>
-		/// <param name="IsEnabled"></param>
-		private void ControlDisableSetting(bool IsEnabled)
+		/// <param name="isEnabled"></param>
+		private void ControlDisableSetting(bool isEnabled)
 		{
-			this.DriveModeCbx.IsEnabled= IsEnabled;
-			// White balance and custom image stay disabled in exposure mode 21, whatever IsEnabled
+			this.DriveModeCbx.IsEnabled= isEnabled;
+			// White balance and custom image stay disabled in exposure mode 21, whatever isEnabled
 			// is.
-			this.WBModeCbx.IsEnabled = this.CIModeCbx.IsEnabled = (this._mtpDevice.ExposureMode != (int)ExpMode.SA_Auto && IsEnabled);
+			this.WBModeCbx.IsEnabled = this.CIModeCbx.IsEnabled = (this._mtpDevice.ExposureMode != (int)ExpMode.SA_Auto && isEnabled);
 
 			if (_mtpDevice.IsLS)
 			{
-				LSWBModeCbx.IsEnabled = IsEnabled;
+				LSWBModeCbx.IsEnabled = isEnabled;
 				if(_mtpDevice.IsMovieRecording)
 				{
 					ZoomGrpBx.IsEnabled = false;
 				}
 				else
 				{
-					ZoomGrpBx.IsEnabled = IsEnabled;
+					ZoomGrpBx.IsEnabled = isEnabled;
 				}
-				LSFocusSettingCbx.IsEnabled = IsEnabled;
+				LSFocusSettingCbx.IsEnabled = isEnabled;
 				// The focus fine-tune panel can only keep or lose its enabled state here; it is
 				// never switched on, because its current state is ANDed in.
-				LSFocusFineTunePanel.IsEnabled = LSFocusFineTunePanel.IsEnabled & IsEnabled;
-				LsLvZoomPanel.IsEnabled = IsEnabled;
+				LSFocusFineTunePanel.IsEnabled = LSFocusFineTunePanel.IsEnabled & isEnabled;
+				LsLvZoomPanel.IsEnabled = isEnabled;
 			}
 
-			ShutterSpeedCbx.IsEnabled = IsEnabled;
-			ApertureCbx.IsEnabled = IsEnabled;
-			SensitivityCbx.IsEnabled = IsEnabled;
-			ExpCmpCbx.IsEnabled = IsEnabled;
-			ExpBracketModeCbx.IsEnabled = IsEnabled;
-			if (IsEnabled == false)
+			ShutterSpeedCbx.IsEnabled = isEnabled;
+			ApertureCbx.IsEnabled = isEnabled;
+			SensitivityCbx.IsEnabled = isEnabled;
+			ExpCmpCbx.IsEnabled = isEnabled;
+			ExpBracketModeCbx.IsEnabled = isEnabled;
+			if (isEnabled == false)
 			{
 				UnchangeableTv.Visibility = Visibility.Hidden;
 				UnchangeableAv.Visibility = Visibility.Hidden;
@@ -748,7 +748,7 @@ namespace RemoteAssistant
 				UnchangeableXv.Visibility = Visibility.Hidden;
 			}
 
-			this.GreenBtn.IsEnabled = IsEnabled;
+			this.GreenBtn.IsEnabled = isEnabled;
 			// A 284-wide window is the electronic telescope layout, where the live view button is
 			// left as it is.
 			if (MainWindow01.Width == Defines.NarrowWindowWidth)
@@ -767,12 +767,12 @@ namespace RemoteAssistant
 				}
 				else
 				{
-					this.LiveViewBtn.IsEnabled = IsEnabled;
+					this.LiveViewBtn.IsEnabled = isEnabled;
 				}
 			}
 			// AF is enabled only if the controls are enabled and the camera reports an AF mode
 			// above 0.
-			this.AFBtn.IsEnabled = ((IsEnabled == false) ? false : (_mtpDevice.AFMode > 0));
+			this.AFBtn.IsEnabled = isEnabled && _mtpDevice.AFMode > 0;
 
 			// With GPS on in bulb mode, the shutter button stays disabled even when the other
 			// controls are enabled.
@@ -782,17 +782,17 @@ namespace RemoteAssistant
 			}
 			else
 			{
-				this.ShutterBtn.IsEnabled = IsEnabled;
+				this.ShutterBtn.IsEnabled = isEnabled;
 			}
 
-			this.FileFormatCbx.IsEnabled = IsEnabled;
-			this.FileImageSizeCbx.IsEnabled = IsEnabled;
-			this.FileJpgCmpCbx.IsEnabled = IsEnabled;
-			this.SlotSettingCbx.IsEnabled = IsEnabled;
+			this.FileFormatCbx.IsEnabled = isEnabled;
+			this.FileImageSizeCbx.IsEnabled = isEnabled;
+			this.FileJpgCmpCbx.IsEnabled = isEnabled;
+			this.SlotSettingCbx.IsEnabled = isEnabled;
 
 			// Each matching state replaces the message before it, so when several apply, only the
 			// last one stays shown.
-			if (_mtpDevice.IsMovieMode && (IsEnabled == false))
+			if (_mtpDevice.IsMovieMode && (isEnabled == false))
 			{
 				MessageTextBlock.Inlines.Clear();
 				MessageTextBlock.Inlines.Add(Properties.Resources.TbxMovieMode);
