@@ -288,7 +288,7 @@ namespace RemoteAssistant
         internal ComboBoxItem SlotSeparateCbi = new ComboBoxItem();
         internal ComboBox MovieSlotSettingCbx = new ComboBox();
         internal ComboBoxItem MovieSlot1Cbi = new ComboBoxItem();
-        internal Image image = new Image();
+        internal Image MovieSlot1CbiImg = new Image();
         internal ComboBoxItem MovieSlot2Cbi = new ComboBoxItem();
         internal Grid GrdCardWriteMode = new Grid();
         /// <summary>
@@ -903,7 +903,7 @@ namespace RemoteAssistant
             SlotSettingCbx.Items.Add(SlotSeparateCbi);
             StackPanel movieSlot1Panel = new StackPanel();
             movieSlot1Panel.Orientation = Orientation.Horizontal;
-            movieSlot1Panel.Children.Add(image);
+            movieSlot1Panel.Children.Add(MovieSlot1CbiImg);
             movieSlot1Panel.Children.Add(new TextBlock() { Text = "SD1" });
             MovieSlot1Cbi.Content = movieSlot1Panel;
             MovieSlotSettingCbx.Items.Add(MovieSlot1Cbi);

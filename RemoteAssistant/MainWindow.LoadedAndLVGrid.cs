@@ -330,21 +330,21 @@ namespace RemoteAssistant {
         LVGrid.Children.Add(vLine);
       }
       count = 0;
-      // Here x holds the vertical position; these ticks lie on the vertical centre line.
-      for (var x = (int)(LVGrid.ActualHeight / 2);
-           x < (LVGrid.ActualHeight + lvHeight) / 2;
-           x += AppOptions.CurrentSetting.ScaleIntervalOfLVGrid) {
+      // These ticks lie on the vertical centre line.
+      for (var y = (int)(LVGrid.ActualHeight / 2);
+           y < (LVGrid.ActualHeight + lvHeight) / 2;
+           y += AppOptions.CurrentSetting.ScaleIntervalOfLVGrid) {
         if (count != 5) {
           hLine = new Path {
-              Data = new LineGeometry(new Point((int)(LVGrid.ActualWidth / 2) - scaleSize, x),
-                                      new Point((int)(LVGrid.ActualWidth / 2) + scaleSize, x)),
+              Data = new LineGeometry(new Point((int)(LVGrid.ActualWidth / 2) - scaleSize, y),
+                                      new Point((int)(LVGrid.ActualWidth / 2) + scaleSize, y)),
               Stroke = darkBrush, StrokeThickness = 1
           };
           count++;
         } else {
           hLine = new Path {
-              Data = new LineGeometry(new Point((int)(LVGrid.ActualWidth / 2) - scaleSize * 2, x),
-                                      new Point((int)(LVGrid.ActualWidth / 2) + scaleSize * 2, x)),
+              Data = new LineGeometry(new Point((int)(LVGrid.ActualWidth / 2) - scaleSize * 2, y),
+                                      new Point((int)(LVGrid.ActualWidth / 2) + scaleSize * 2, y)),
               Stroke = lightBrush, StrokeThickness = 1
           };
           count = 0;
@@ -352,20 +352,20 @@ namespace RemoteAssistant {
         LVGrid.Children.Add(hLine);
       }
       count = 0;
-      for (var x = (int)(LVGrid.ActualHeight / 2);
-           x > (LVGrid.ActualHeight - lvHeight) / 2;
-           x -= AppOptions.CurrentSetting.ScaleIntervalOfLVGrid) {
+      for (var y = (int)(LVGrid.ActualHeight / 2);
+           y > (LVGrid.ActualHeight - lvHeight) / 2;
+           y -= AppOptions.CurrentSetting.ScaleIntervalOfLVGrid) {
         if (count != 5) {
           hLine = new Path {
-              Data = new LineGeometry(new Point((int)(LVGrid.ActualWidth / 2) - scaleSize, x),
-                                      new Point((int)(LVGrid.ActualWidth / 2) + scaleSize, x)),
+              Data = new LineGeometry(new Point((int)(LVGrid.ActualWidth / 2) - scaleSize, y),
+                                      new Point((int)(LVGrid.ActualWidth / 2) + scaleSize, y)),
               Stroke = darkBrush, StrokeThickness = 1
           };
           count++;
         } else {
           hLine = new Path {
-              Data = new LineGeometry(new Point((int)(LVGrid.ActualWidth / 2) - scaleSize * 2, x),
-                                      new Point((int)(LVGrid.ActualWidth / 2) + scaleSize * 2, x)),
+              Data = new LineGeometry(new Point((int)(LVGrid.ActualWidth / 2) - scaleSize * 2, y),
+                                      new Point((int)(LVGrid.ActualWidth / 2) + scaleSize * 2, y)),
               Stroke = lightBrush, StrokeThickness = 1
           };
           count = 0;
