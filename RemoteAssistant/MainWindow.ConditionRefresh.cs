@@ -689,7 +689,7 @@ namespace RemoteAssistant
                                 }
                                 // Remote continuous items follow the same split. The older single
                                 // remote-continuous item is skipped for the model prefix tested
-                                // here, as the existing note says.
+                                // here, as the note says.
                                 if(_mtpDevice.IsRemoteContinuousNewSupported)
                                 {
                                     DriveCbxItem_RemoteCont_H.Visibility = Visibility.Visible;
@@ -962,7 +962,7 @@ namespace RemoteAssistant
                             LastAFMode = _mtpDevice.AFMode;
                             if (!IsOperationInhibited)    // for LS modes
                             {
-                                // AF mode 0 disables the AF button. The existing note says manual
+                                // AF mode 0 disables the AF button. The note says manual
                                 // focus is inactive. The button is not touched while controls are
                                 // locked.
                                 AFBtn.IsEnabled = (_mtpDevice.AFMode > 0);    //マニュアルではインアクティブ
